@@ -1,5 +1,3 @@
-using PT_Utilities;
-using PT_Utilities.MinimalFPS;
 using UnityEngine;
 
 public class HagIllusionController : MonoBehaviour

@@ -1,0 +1,375 @@
+// Stand-in for the Unity engine (UnityEngine): Component, Behaviour, MonoBehaviour (life cycle state, coroutines, Invoke).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject gameObjectValue;
+
+        public GameObject gameObject
+        {
+            get { return gameObjectValue; }
+        }
+
+        public Transform transform
+        {
+            get { return gameObjectValue.transform; }
+        }
+
+        public override string name
+        {
+            get { return gameObjectValue.name; }
+            set { gameObjectValue.name = value; }
+        }
+
+        public string tag
+        {
+            get { return gameObjectValue.tag; }
+            set { gameObjectValue.tag = value; }
+        }
+
+        public bool CompareTag(string tag)
+        {
+            return gameObjectValue.tag == tag;
+        }
+
+        public T GetComponent<T>()
+        {
+            return gameObjectValue.GetComponent<T>();
+        }
+
+        public Component GetComponent(Type type)
+        {
+            return gameObjectValue.GetComponent(type);
+        }
+
+        public Component GetComponent(string type)
+        {
+            return gameObjectValue.GetComponent(type);
+        }
+
+        public T[] GetComponents<T>()
+        {
+            return gameObjectValue.GetComponents<T>();
+        }
+
+        public Component[] GetComponents(Type type)
+        {
+            return gameObjectValue.GetComponents(type);
+        }
+
+        public T GetComponentInChildren<T>()
+        {
+            return gameObjectValue.GetComponentInChildren<T>(false);
+        }
+
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            return gameObjectValue.GetComponentInChildren<T>(includeInactive);
+        }
+
+        public Component GetComponentInChildren(Type type, bool includeInactive = false)
+        {
+            return gameObjectValue.GetComponentInChildren(type, includeInactive);
+        }
+
+        public T[] GetComponentsInChildren<T>()
+        {
+            return gameObjectValue.GetComponentsInChildren<T>(false);
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            return gameObjectValue.GetComponentsInChildren<T>(includeInactive);
+        }
+
+        public T GetComponentInParent<T>()
+        {
+            return gameObjectValue.GetComponentInParent<T>();
+        }
+
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            return gameObjectValue.GetComponentsInParent<T>(includeInactive);
+        }
+
+        public void SendMessage(string methodName)
+        {
+            gameObjectValue.SendMessage(methodName);
+        }
+
+        public void SendMessage(string methodName, object value)
+        {
+            gameObjectValue.SendMessage(methodName, value);
+        }
+
+        public void SendMessage(string methodName, SendMessageOptions options)
+        {
+            gameObjectValue.SendMessage(methodName, options);
+        }
+
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            gameObjectValue.SendMessage(methodName, value, options);
+        }
+
+        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            gameObjectValue.BroadcastMessage(methodName, parameter, options);
+        }
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool enabledValue = true;
+
+        public bool enabled
+        {
+            get { return enabledValue; }
+            set
+            {
+                if (enabledValue == value)
+                    return;
+                enabledValue = value;
+                Engine.Sync(this);
+            }
+        }
+
+        public bool isActiveAndEnabled
+        {
+            get { return enabledValue && !destroyed && gameObject.activeInHierarchy; }
+        }
+    }
+
+    public class Coroutine : YieldInstruction
+    {
+        internal MonoBehaviour owner;
+        internal IEnumerator routine;
+        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal object waitFor;
+        internal float resumeAt;
+        internal int resumeFrame;
+        internal bool done;
+
+        internal Coroutine()
+        {
+        }
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        // life cycle state kept by Engine
+        internal bool awoken;
+        internal bool onEnabled;
+        internal bool started;
+        internal readonly List<Coroutine> coroutines = new List<Coroutine>();
+        internal readonly List<KeyValuePair<string, float[]>> invokes = new List<KeyValuePair<string, float[]>>();
+
+        public bool useGUILayout { get; set; }
+
+        public static void print(object message)
+        {
+            Debug.Log(message);
+        }
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            if (routine == null)
+                return null;
+            if (!gameObject.activeInHierarchy || destroyed)
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                return null;
+            }
+            Coroutine co = new Coroutine();
+            co.owner = this;
+            co.routine = routine;
+            co.stack.Push(routine);
+            coroutines.Add(co);
+            Engine.Step(co);
+            return co;
+        }
+
+        public Coroutine StartCoroutine(string methodName)
+        {
+            return StartCoroutine(methodName, null);
+        }
+
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            IEnumerator e = Engine.CallMethod(this, methodName, value) as IEnumerator;
+            return StartCoroutine(e);
+        }
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            if (routine != null)
+                routine.done = true;
+        }
+
+        public void StopCoroutine(IEnumerator routine)
+        {
+            foreach (Coroutine co in coroutines)
+            {
+                if (co.routine == routine)
+                    co.done = true;
+            }
+        }
+
+        public void StopCoroutine(string methodName)
+        {
+            foreach (Coroutine co in coroutines)
+            {
+                string n = co.routine.GetType().Name;
+                if (n.StartsWith("<" + methodName + ">"))
+                    co.done = true;
+            }
+        }
+
+        public void StopAllCoroutines()
+        {
+            foreach (Coroutine co in coroutines)
+                co.done = true;
+        }
+
+        public void Invoke(string methodName, float time)
+        {
+            invokes.Add(new KeyValuePair<string, float[]>(methodName, new float[] { Time.time + time, -1f }));
+        }
+
+        public void InvokeRepeating(string methodName, float time, float repeatRate)
+        {
+            invokes.Add(new KeyValuePair<string, float[]>(methodName, new float[] { Time.time + time, repeatRate }));
+        }
+
+        public void CancelInvoke()
+        {
+            invokes.Clear();
+        }
+
+        public void CancelInvoke(string methodName)
+        {
+            invokes.RemoveAll(p => p.Key == methodName);
+        }
+
+        public bool IsInvoking(string methodName)
+        {
+            return invokes.Exists(p => p.Key == methodName);
+        }
+    }
+
+    public class YieldInstruction
+    {
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal float seconds;
+
+        public WaitForSeconds(float seconds)
+        {
+            this.seconds = seconds;
+        }
+    }
+
+    public class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        float until;
+
+        public float waitTime { get; set; }
+
+        public WaitForSecondsRealtime(float time)
+        {
+            waitTime = time;
+            until = Time.realtimeSinceStartup + time;
+        }
+
+        public override bool keepWaiting
+        {
+            get { return Time.realtimeSinceStartup < until; }
+        }
+    }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction
+    {
+    }
+
+    public sealed class WaitForFixedUpdate : YieldInstruction
+    {
+    }
+
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+
+        public object Current
+        {
+            get { return null; }
+        }
+
+        public bool MoveNext()
+        {
+            return keepWaiting;
+        }
+
+        public virtual void Reset()
+        {
+        }
+    }
+
+    public sealed class WaitUntil : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+
+        public WaitUntil(Func<bool> predicate)
+        {
+            this.predicate = predicate;
+        }
+
+        public override bool keepWaiting
+        {
+            get { return !predicate(); }
+        }
+    }
+
+    public sealed class WaitWhile : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+
+        public WaitWhile(Func<bool> predicate)
+        {
+            this.predicate = predicate;
+        }
+
+        public override bool keepWaiting
+        {
+            get { return predicate(); }
+        }
+    }
+
+    public abstract class StateMachineBehaviour : ScriptableObject
+    {
+        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+        }
+
+        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+        }
+
+        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+        }
+    }
+
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject
+        {
+            return (T)Activator.CreateInstance(typeof(T));
+        }
+    }
+}

@@ -1,0 +1,355 @@
+// Stand-in for the Unity engine (UnityEngine): GameObject (components, activity, tags, Find, SendMessage).
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public enum SendMessageOptions
+    {
+        RequireReceiver = 0,
+        DontRequireReceiver = 1
+    }
+
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal bool activeSelfValue = true;
+        internal bool dontDestroy;
+        internal bool prefabRoot;
+        Transform transformValue;
+
+        public string tag = "Untagged";
+        public int layer;
+
+        public GameObject() : this("New Game Object")
+        {
+        }
+
+        public GameObject(string name) : this(name, (Type)null)
+        {
+        }
+
+        public GameObject(string name, params Type[] components)
+        {
+            this.name = name;
+            Type transformType = typeof(Transform);
+            if (components != null)
+            {
+                foreach (Type t in components)
+                {
+                    if (t != null && typeof(Transform).IsAssignableFrom(t))
+                        transformType = t;
+                }
+            }
+            transformValue = (Transform)Activator.CreateInstance(transformType);
+            transformValue.gameObjectValue = this;
+            this.components.Add(transformValue);
+            Engine.objects.Add(this);
+            if (components != null)
+            {
+                foreach (Type t in components)
+                {
+                    if (t != null && !typeof(Transform).IsAssignableFrom(t))
+                        AddComponent(t);
+                }
+            }
+        }
+
+        public Transform transform
+        {
+            get { return transformValue; }
+        }
+
+        public GameObject gameObject
+        {
+            get { return this; }
+        }
+
+        public bool activeSelf
+        {
+            get { return activeSelfValue; }
+        }
+
+        public bool activeInHierarchy
+        {
+            get
+            {
+                for (Transform t = transformValue; t != null; t = t.parent)
+                {
+                    if (!t.gameObject.activeSelfValue)
+                        return false;
+                }
+                return true;
+            }
+        }
+
+        // Part of a prefab made by Engine.NewPrefab: no life cycle, not found.
+        internal bool InPrefab
+        {
+            get { return transformValue.root.gameObject.prefabRoot; }
+        }
+
+        public bool CompareTag(string tag)
+        {
+            return this.tag == tag;
+        }
+
+        public void SetActive(bool value)
+        {
+            if (activeSelfValue == value)
+                return;
+            activeSelfValue = value;
+            Engine.SyncHierarchy(this);
+        }
+
+        // ---- components ----
+
+        public T AddComponent<T>() where T : Component
+        {
+            return (T)AddComponent(typeof(T));
+        }
+
+        public Component AddComponent(Type type)
+        {
+            if (typeof(Transform).IsAssignableFrom(type))
+                return transformValue;
+            Component c = (Component)Activator.CreateInstance(type);
+            c.gameObjectValue = this;
+            components.Add(c);
+            Engine.components.Add(c);
+            foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
+            {
+                foreach (Type r in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                {
+                    if (r != null && GetComponent(r) == null)
+                        AddComponent(r);
+                }
+            }
+            Engine.Sync(c);
+            return c;
+        }
+
+        public T GetComponent<T>()
+        {
+            return (T)(object)GetComponent(typeof(T));
+        }
+
+        public Component GetComponent(Type type)
+        {
+            foreach (Component c in components)
+            {
+                if (!c.destroyed && type.IsInstanceOfType(c))
+                    return c;
+            }
+            return null;
+        }
+
+        public Component GetComponent(string type)
+        {
+            foreach (Component c in components)
+            {
+                if (!c.destroyed && c.GetType().Name == type)
+                    return c;
+            }
+            return null;
+        }
+
+        public T[] GetComponents<T>()
+        {
+            List<T> list = new List<T>();
+            foreach (Component c in components)
+            {
+                if (!c.destroyed && c is T)
+                    list.Add((T)(object)c);
+            }
+            return list.ToArray();
+        }
+
+        public Component[] GetComponents(Type type)
+        {
+            List<Component> list = new List<Component>();
+            foreach (Component c in components)
+            {
+                if (!c.destroyed && type.IsInstanceOfType(c))
+                    list.Add(c);
+            }
+            return list.ToArray();
+        }
+
+        public T GetComponentInChildren<T>()
+        {
+            return GetComponentInChildren<T>(false);
+        }
+
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
+        }
+
+        public Component GetComponentInChildren(Type type)
+        {
+            return GetComponentInChildren(type, false);
+        }
+
+        public Component GetComponentInChildren(Type type, bool includeInactive)
+        {
+            List<Component> list = new List<Component>();
+            Collect(transformValue, type, includeInactive, list, true);
+            return list.Count > 0 ? list[0] : null;
+        }
+
+        public T[] GetComponentsInChildren<T>()
+        {
+            return GetComponentsInChildren<T>(false);
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            List<Component> list = new List<Component>();
+            Collect(transformValue, typeof(T), includeInactive, list, false);
+            T[] result = new T[list.Count];
+            for (int i = 0; i < list.Count; i++)
+                result[i] = (T)(object)list[i];
+            return result;
+        }
+
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+        {
+            List<Component> list = new List<Component>();
+            Collect(transformValue, type, includeInactive, list, false);
+            return list.ToArray();
+        }
+
+        static void Collect(Transform t, Type type, bool includeInactive, List<Component> list, bool firstOnly)
+        {
+            if (!includeInactive && !t.gameObject.activeInHierarchy)
+                return;
+            foreach (Component c in t.gameObject.components)
+            {
+                if (!c.destroyed && type.IsInstanceOfType(c))
+                {
+                    list.Add(c);
+                    if (firstOnly)
+                        return;
+                }
+            }
+            for (int i = 0; i < t.childCount; i++)
+            {
+                Collect(t.GetChild(i), type, includeInactive, list, firstOnly);
+                if (firstOnly && list.Count > 0)
+                    return;
+            }
+        }
+
+        public T GetComponentInParent<T>()
+        {
+            return (T)(object)GetComponentInParent(typeof(T));
+        }
+
+        public Component GetComponentInParent(Type type)
+        {
+            for (Transform t = transformValue; t != null; t = t.parent)
+            {
+                if (!t.gameObject.activeInHierarchy)
+                    continue;
+                Component c = t.gameObject.GetComponent(type);
+                if (c != null)
+                    return c;
+            }
+            return null;
+        }
+
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            List<T> list = new List<T>();
+            for (Transform t = transformValue; t != null; t = t.parent)
+            {
+                if (!includeInactive && !t.gameObject.activeInHierarchy)
+                    continue;
+                list.AddRange(t.gameObject.GetComponents<T>());
+            }
+            return list.ToArray();
+        }
+
+        // ---- messages ----
+
+        public void SendMessage(string methodName)
+        {
+            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
+        }
+
+        public void SendMessage(string methodName, object value)
+        {
+            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
+        }
+
+        public void SendMessage(string methodName, SendMessageOptions options)
+        {
+            SendMessage(methodName, null, options);
+        }
+
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            bool received = false;
+            foreach (Component c in components.ToArray())
+            {
+                if (c is MonoBehaviour && !c.destroyed)
+                    received |= Engine.CallMessage(c, methodName, value);
+            }
+            if (!received && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+        }
+
+        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
+            for (int i = 0; i < transformValue.childCount; i++)
+                transformValue.GetChild(i).gameObject.BroadcastMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
+        }
+
+        // ---- find ----
+
+        public static GameObject Find(string name)
+        {
+            string[] path = name.Trim('/').Split('/');
+            foreach (GameObject go in Engine.objects.ToArray())
+            {
+                if (go.destroyed || go.InPrefab || !go.activeInHierarchy || go.name != path[path.Length - 1])
+                    continue;
+                Transform t = go.transform;
+                bool ok = true;
+                for (int i = path.Length - 2; i >= 0 && ok; i--)
+                {
+                    t = t.parent;
+                    ok = t != null && t.name == path[i];
+                }
+                if (ok && (!name.StartsWith("/") || t.parent == null))
+                    return go;
+            }
+            return null;
+        }
+
+        public static GameObject FindGameObjectWithTag(string tag)
+        {
+            GameObject[] all = FindGameObjectsWithTag(tag);
+            return all.Length > 0 ? all[0] : null;
+        }
+
+        public static GameObject FindWithTag(string tag)
+        {
+            return FindGameObjectWithTag(tag);
+        }
+
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            List<GameObject> list = new List<GameObject>();
+            foreach (GameObject go in Engine.objects)
+            {
+                if (!go.destroyed && !go.InPrefab && go.activeInHierarchy && go.tag == tag)
+                    list.Add(go);
+            }
+            return list.ToArray();
+        }
+    }
+}
