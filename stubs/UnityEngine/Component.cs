@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Component, Behaviour, MonoBehaviour (life cycle state, coroutines, Invoke).
+// Stand-in for the Unity engine (UnityEngine): Component, Behaviour, MonoBehaviour (life cycle state, coroutines), yield instructions.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -116,10 +116,6 @@ namespace UnityEngine
             gameObjectValue.SendMessage(methodName, value, options);
         }
 
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            gameObjectValue.BroadcastMessage(methodName, parameter, options);
-        }
     }
 
     public class Behaviour : Component
@@ -166,9 +162,6 @@ namespace UnityEngine
         internal bool onEnabled;
         internal bool started;
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal readonly List<KeyValuePair<string, float[]>> invokes = new List<KeyValuePair<string, float[]>>();
-
-        public bool useGUILayout { get; set; }
 
         public static void print(object message)
         {
@@ -191,17 +184,6 @@ namespace UnityEngine
             coroutines.Add(co);
             Engine.Step(co);
             return co;
-        }
-
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine(methodName, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            IEnumerator e = Engine.CallMethod(this, methodName, value) as IEnumerator;
-            return StartCoroutine(e);
         }
 
         public void StopCoroutine(Coroutine routine)
@@ -233,31 +215,6 @@ namespace UnityEngine
         {
             foreach (Coroutine co in coroutines)
                 co.done = true;
-        }
-
-        public void Invoke(string methodName, float time)
-        {
-            invokes.Add(new KeyValuePair<string, float[]>(methodName, new float[] { Time.time + time, -1f }));
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            invokes.Add(new KeyValuePair<string, float[]>(methodName, new float[] { Time.time + time, repeatRate }));
-        }
-
-        public void CancelInvoke()
-        {
-            invokes.Clear();
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            invokes.RemoveAll(p => p.Key == methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return invokes.Exists(p => p.Key == methodName);
         }
     }
 
@@ -297,10 +254,6 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -317,36 +270,6 @@ namespace UnityEngine
 
         public virtual void Reset()
         {
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !predicate(); }
-        }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return predicate(); }
         }
     }
 

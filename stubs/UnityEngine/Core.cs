@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Debug, PlayerPrefs (kept in a file), Application, SystemInfo, Screen, Input, attributes.
+// Stand-in for the Unity engine (UnityEngine): Debug, PlayerPrefs (kept in a file), Application, SystemInfo, Screen, attributes.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,16 +15,9 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
-
         public static void Log(object message)
         {
             Engine.Output.WriteLine("[log] " + message);
-        }
-
-        public static void Log(object message, Object context)
-        {
-            Log(message);
         }
 
         public static void LogWarning(object message)
@@ -32,29 +25,9 @@ namespace UnityEngine
             Engine.Output.WriteLine("[warn] " + message);
         }
 
-        public static void LogWarning(object message, Object context)
-        {
-            LogWarning(message);
-        }
-
         public static void LogError(object message)
         {
             Engine.Output.WriteLine("[error] " + message);
-        }
-
-        public static void LogError(object message, Object context)
-        {
-            LogError(message);
-        }
-
-        public static void LogFormat(string format, params object[] args)
-        {
-            Log(string.Format(format, args));
-        }
-
-        public static void LogErrorFormat(string format, params object[] args)
-        {
-            LogError(string.Format(format, args));
         }
 
         // Unity logs an exception and the frame goes on; the first stack line says where.
@@ -70,19 +43,7 @@ namespace UnityEngine
             Engine.Output.WriteLine("[error] " + exception.GetType().Name + ": " + exception.Message + where);
         }
 
-        public static void DrawLine(Vector3 start, Vector3 end)
-        {
-        }
-
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f, bool depthTest = true)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f, bool depthTest = true)
         {
         }
     }
@@ -239,32 +200,15 @@ namespace UnityEngine
         WebGLPlayer = 17
     }
 
-    public enum NetworkReachability
-    {
-        NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
-        ReachableViaLocalAreaNetwork = 2
-    }
-
     public static class Application
     {
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static string version { get; set; } = "1.0";
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static string persistentDataPath { get { return "."; } }
 
         public static void OpenURL(string url)
         {
             Engine.Output.WriteLine("[open-url] " + url);
-        }
-
-        public static void Quit()
-        {
-            Engine.Output.WriteLine("[quit]");
         }
     }
 
@@ -273,17 +217,12 @@ namespace UnityEngine
         public static float batteryLevel { get; set; } = 1f;
         public static string deviceName { get; set; } = "Device";
         public static string deviceModel { get; set; } = "Model";
-        public static string deviceUniqueIdentifier { get; set; } = "0000";
-        public static string operatingSystem { get; set; } = "Android OS";
-        public static int systemMemorySize { get; set; } = 4096;
     }
 
     public static class Screen
     {
         public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
-        public static float dpi { get; set; } = 320f;
-        public static int sleepTimeout { get; set; }
     }
 
     // Attributes (no effect but SerializeField, which Instantiate's copy honours).
@@ -360,18 +299,6 @@ namespace UnityEngine
         }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public class MultilineAttribute : Attribute
-    {
-        public MultilineAttribute()
-        {
-        }
-
-        public MultilineAttribute(int lines)
-        {
-        }
-    }
-
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
@@ -401,38 +328,5 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ExecuteInEditMode : Attribute
     {
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class DisallowMultipleComponent : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class AddComponentMenu : Attribute
-    {
-        public AddComponentMenu(string menuName)
-        {
-        }
-
-        public AddComponentMenu(string menuName, int order)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class CreateAssetMenuAttribute : Attribute
-    {
-        public string fileName { get; set; }
-        public string menuName { get; set; }
-        public int order { get; set; }
-    }
-
-    [AttributeUsage(AttributeTargets.Method)]
-    public sealed class ContextMenu : Attribute
-    {
-        public ContextMenu(string itemName)
-        {
-        }
     }
 }

@@ -52,15 +52,13 @@ namespace UnityEngine
                 }
             }
             all = components.ToArray();
+            CallAll(all, "FixedUpdate");
             CallAll(all, "Update");
             foreach (Component c in all)
             {
                 MonoBehaviour mb = c as MonoBehaviour;
                 if (mb != null && Running(mb))
-                {
-                    RunInvokes(mb);
                     ResumeCoroutines(mb, false);
-                }
             }
             CallAll(all, "LateUpdate");
             Physics.CheckTriggers();
@@ -131,7 +129,7 @@ namespace UnityEngine
             return !mb.destroyed && mb.enabledValue && mb.gameObject.activeInHierarchy && !mb.gameObject.InPrefab;
         }
 
-        // Coroutines and Invoke go on while the object is active, even with the behaviour disabled (as Unity).
+        // Coroutines go on while the object is active, even with the behaviour disabled (as Unity).
         static bool Running(MonoBehaviour mb)
         {
             return !mb.destroyed && mb.gameObject.activeInHierarchy && !mb.gameObject.InPrefab;
@@ -270,10 +268,7 @@ namespace UnityEngine
             if (mb != null && mb.awoken)
                 CallMethod(mb, "OnDestroy", null);
             if (mb != null)
-            {
                 StopCoroutines(mb);
-                mb.invokes.Clear();
-            }
             c.destroyed = true;
         }
 
@@ -369,21 +364,7 @@ namespace UnityEngine
             }
         }
 
-        // ---- coroutines and Invoke ----
-
-        static void RunInvokes(MonoBehaviour mb)
-        {
-            foreach (KeyValuePair<string, float[]> p in mb.invokes.ToArray())
-            {
-                if (p.Value[0] > Time.time + 0.0001f || !mb.invokes.Contains(p))
-                    continue;
-                if (p.Value[1] < 0f)
-                    mb.invokes.Remove(p);
-                else
-                    p.Value[0] += Math.Max(p.Value[1], 0.0001f);
-                CallMethod(mb, p.Key, null);
-            }
-        }
+        // ---- coroutines ----
 
         static void ResumeCoroutines(MonoBehaviour mb, bool endOfFrame)
         {

@@ -112,12 +112,20 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
+            return AddComponent(type, true);
+        }
+
+        // Instantiate adds the original's components one by one, so it skips [RequireComponent].
+        internal Component AddComponent(Type type, bool withRequired)
+        {
             if (typeof(Transform).IsAssignableFrom(type))
                 return transformValue;
             Component c = (Component)Activator.CreateInstance(type);
             c.gameObjectValue = this;
             components.Add(c);
             Engine.components.Add(c);
+            if (!withRequired)
+                return c;
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
                 foreach (Type r in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
@@ -301,13 +309,6 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-            for (int i = 0; i < transformValue.childCount; i++)
-                transformValue.GetChild(i).gameObject.BroadcastMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-        }
-
         // ---- find ----
 
         public static GameObject Find(string name)
@@ -334,11 +335,6 @@ namespace UnityEngine
         {
             GameObject[] all = FindGameObjectsWithTag(tag);
             return all.Length > 0 ? all[0] : null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
         }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)

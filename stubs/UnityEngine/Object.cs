@@ -10,7 +10,7 @@ namespace UnityEngine
     {
         static int nextId = 1;
         internal bool destroyed;
-        internal int id = nextId++;
+        internal int m_InstanceID = nextId++;
         string objName = "";
 
         public virtual string name
@@ -21,7 +21,7 @@ namespace UnityEngine
 
         public int GetInstanceID()
         {
-            return id;
+            return m_InstanceID;
         }
 
         public override string ToString()
@@ -36,7 +36,7 @@ namespace UnityEngine
 
         public override int GetHashCode()
         {
-            return id;
+            return m_InstanceID;
         }
 
         static bool IsNull(Object o)
@@ -194,6 +194,12 @@ namespace UnityEngine
             GameObject srcRoot = original as GameObject;
             if (srcRoot == null && original is Component)
                 srcRoot = ((Component)original).gameObject;
+            if (original is Material)
+            {
+                Material m = new Material((Material)original);
+                m.name = original.name + "(Clone)";
+                return m;
+            }
             if (srcRoot == null)
             {
                 Object copy = (Object)Activator.CreateInstance(original.GetType());
@@ -222,7 +228,7 @@ namespace UnityEngine
                     t.position = position;
                     t.rotation = rotation;
                 }
-                else if (parent != null && worldStays)
+                else if (worldStays)
                 {
                     t.position = src.position;
                     t.rotation = src.rotation;
@@ -258,7 +264,7 @@ namespace UnityEngine
             {
                 if (c is Transform || c.destroyed)
                     continue;
-                Component n = go.AddComponent(c.GetType());
+                Component n = go.AddComponent(c.GetType(), false);
                 if (n is Behaviour)
                     ((Behaviour)n).enabledValue = ((Behaviour)c).enabledValue;
                 map[c] = n;
@@ -327,8 +333,17 @@ namespace UnityEngine
                 object mapped;
                 return map.TryGetValue(v, out mapped) ? mapped : v;
             }
-            if (t.IsPrimitive || t.IsEnum || v is string || v is Delegate)
+            if (t.IsPrimitive || t.IsEnum || v is string)
                 return v;
+            if (v is Delegate)
+            {
+                // A listener on an object of the clone calls the clone's (as a persistent UnityEvent listener).
+                Delegate d = (Delegate)v;
+                object target;
+                if (d.Target is Object && map.TryGetValue(d.Target, out target) && d.GetInvocationList().Length == 1)
+                    return Delegate.CreateDelegate(t, target, d.Method);
+                return v;
+            }
             if (t.IsArray)
             {
                 Array a = (Array)v;
@@ -363,10 +378,10 @@ namespace UnityEngine
                 CopyFields(v, boxed, map);
                 return boxed;
             }
-            if (t.IsDefined(typeof(SerializableAttribute), false) && !IsEngineType(t) && t.GetConstructor(Type.EmptyTypes) != null
-                && (t.Namespace == null || !t.Namespace.StartsWith("System")))
+            if (t.IsDefined(typeof(SerializableAttribute), false) && (t.Namespace == null || !t.Namespace.StartsWith("System"))
+                && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
             {
-                object copy = Activator.CreateInstance(t);
+                object copy = Activator.CreateInstance(t, true);
                 CopyFields(v, copy, map);
                 return copy;
             }

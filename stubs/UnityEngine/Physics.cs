@@ -105,26 +105,11 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
+        // Only an impulse changes velocity; nothing moves by itself.
         public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
         public float mass { get; set; } = 1f;
-        public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
-        public bool detectCollisions { get; set; } = true;
-
-        public Vector3 position
-        {
-            get { return transform.position; }
-            set { transform.position = value; }
-        }
-
-        public Quaternion rotation
-        {
-            get { return transform.rotation; }
-            set { transform.rotation = value; }
-        }
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
@@ -135,28 +120,6 @@ namespace UnityEngine
         }
 
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
-        {
-            if (mode == ForceMode.Impulse && mass > 0f)
-                angularVelocity += torque / mass;
-            else if (mode == ForceMode.VelocityChange)
-                angularVelocity += torque;
-        }
-
-        public void MovePosition(Vector3 p)
-        {
-            transform.position = p;
-        }
-
-        public void MoveRotation(Quaternion r)
-        {
-            transform.rotation = r;
-        }
-
-        public void Sleep()
-        {
-        }
-
-        public void WakeUp()
         {
         }
     }
@@ -194,20 +157,6 @@ namespace UnityEngine
             a = b = Vector3.zero;
             r = 0f;
             return false;
-        }
-
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            hitInfo = new RaycastHit();
-            float d;
-            Vector3 n;
-            if (!RayHit(ray.origin, ray.direction, out d, out n) || d > maxDistance)
-                return false;
-            hitInfo.colliderValue = this;
-            hitInfo.distance = d;
-            hitInfo.point = ray.GetPoint(d);
-            hitInfo.normal = n;
-            return true;
         }
 
         internal static float MaxAbs(Vector3 v)
@@ -355,62 +304,16 @@ namespace UnityEngine
         }
     }
 
-    public class MeshCollider : Collider
-    {
-        public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
-
-        // A mesh without vertices here: its bounds box stands for it (a unit cube when it has none).
-        Bounds LocalBox
-        {
-            get { return sharedMesh != null && sharedMesh.bounds.size != Vector3.zero ? sharedMesh.bounds : new Bounds(Vector3.zero, Vector3.one); }
-        }
-
-        BoxCollider Box()
-        {
-            BoxCollider b = new BoxCollider();
-            b.gameObjectValue = gameObject;
-            b.center = LocalBox.center;
-            b.size = LocalBox.size;
-            return b;
-        }
-
-        public override Bounds bounds
-        {
-            get { return Box().bounds; }
-        }
-
-        public override Vector3 ClosestPoint(Vector3 position)
-        {
-            return Box().ClosestPoint(position);
-        }
-
-        internal override bool RayHit(Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
-        {
-            return Box().RayHit(origin, dir, out distance, out normal);
-        }
-    }
-
     // Moves its transform by what it is told; always grounded.
     public class CharacterController : Collider
     {
         public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
-        public float slopeLimit { get; set; } = 45f;
-        public float stepOffset { get; set; } = 0.3f;
-        public float skinWidth { get; set; } = 0.08f;
-        public bool detectCollisions { get; set; } = true;
-        public Vector3 velocity { get; private set; }
 
         public bool isGrounded
         {
             get { return true; }
-        }
-
-        public CollisionFlags collisionFlags
-        {
-            get { return CollisionFlags.Below; }
         }
 
         public CollisionFlags Move(Vector3 motion)
@@ -418,14 +321,7 @@ namespace UnityEngine
             if (!enabled)
                 return CollisionFlags.None;
             transform.position += motion;
-            velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
             return CollisionFlags.Below;
-        }
-
-        public bool SimpleMove(Vector3 speed)
-        {
-            Move(new Vector3(speed.x, 0f, speed.z) * Time.deltaTime);
-            return true;
         }
 
         internal override bool Segment(out Vector3 a, out Vector3 b, out float r)
@@ -455,7 +351,6 @@ namespace UnityEngine
         public const int AllLayers = -1;
         public const int IgnoreRaycastLayer = 1 << 2;
 
-        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
         public static bool queriesHitTriggers { get; set; } = true;
 
         static readonly List<KeyValuePair<Collider, Collider>> touching = new List<KeyValuePair<Collider, Collider>>();
@@ -493,7 +388,7 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity,
             int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
-            RaycastHit[] all = RaycastAll(origin, direction, maxDistance, layerMask, queryTriggerInteraction);
+            RaycastHit[] all = Hits(origin, direction, maxDistance, layerMask, queryTriggerInteraction);
             hitInfo = new RaycastHit();
             if (all.Length == 0)
                 return false;
@@ -513,15 +408,8 @@ namespace UnityEngine
             return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
         }
 
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers,
-            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return RaycastAll(ray.origin, ray.direction, maxDistance, layerMask, queryTriggerInteraction);
-        }
-
         // Every hit, nearest first.
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity,
-            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        static RaycastHit[] Hits(Vector3 origin, Vector3 direction, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
         {
             List<RaycastHit> hits = new List<RaycastHit>();
             Vector3 dir = direction.normalized;
@@ -554,12 +442,6 @@ namespace UnityEngine
                     list.Add(c);
             }
             return list.ToArray();
-        }
-
-        public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers,
-            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return OverlapSphere(position, radius, layerMask, queryTriggerInteraction).Length > 0;
         }
 
         // ---- triggers ----

@@ -19,25 +19,6 @@ namespace UnityEngine
         LowerRight = 8
     }
 
-    public enum FontStyle
-    {
-        Normal = 0,
-        Bold = 1,
-        Italic = 2,
-        BoldAndItalic = 3
-    }
-
-    public enum RenderMode
-    {
-        ScreenSpaceOverlay = 0,
-        ScreenSpaceCamera = 1,
-        WorldSpace = 2
-    }
-
-    public class Font : Object
-    {
-    }
-
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;
@@ -48,10 +29,6 @@ namespace UnityEngine
 
     public sealed class Canvas : Behaviour
     {
-        public RenderMode renderMode { get; set; }
-        public int sortingOrder { get; set; }
-        public Camera worldCamera { get; set; }
-        public float scaleFactor { get; set; } = 1f;
     }
 }
 
@@ -59,16 +36,9 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     [Serializable]
-    public abstract class UnityEventBase
-    {
-        public abstract int GetListenerCount();
-    }
-
-    [Serializable]
-    public class UnityEvent : UnityEventBase
+    public class UnityEvent
     {
         List<UnityAction> listeners = new List<UnityAction>();
 
@@ -87,11 +57,6 @@ namespace UnityEngine.Events
             listeners.Clear();
         }
 
-        public override int GetListenerCount()
-        {
-            return listeners.Count;
-        }
-
         public void Invoke()
         {
             foreach (UnityAction a in listeners.ToArray())
@@ -100,7 +65,7 @@ namespace UnityEngine.Events
     }
 
     [Serializable]
-    public class UnityEvent<T0> : UnityEventBase
+    public class UnityEvent<T0>
     {
         List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 
@@ -117,11 +82,6 @@ namespace UnityEngine.Events
         public void RemoveAllListeners()
         {
             listeners.Clear();
-        }
-
-        public override int GetListenerCount()
-        {
-            return listeners.Count;
         }
 
         public void Invoke(T0 arg0)
@@ -155,6 +115,11 @@ namespace UnityEngine.EventSystems
         Cancel = 16
     }
 
+    public class EventSystem : UIBehaviour
+    {
+        public static EventSystem current { get; set; }
+    }
+
     public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem)
@@ -164,19 +129,9 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
-        public int pointerId { get; set; }
-
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
         }
-    }
-
-    public class EventSystem : MonoBehaviour
-    {
-        public static EventSystem current { get; set; }
     }
 
     public interface IEventSystemHandler
@@ -198,26 +153,12 @@ namespace UnityEngine.EventSystems
         void OnPointerClick(PointerEventData eventData);
     }
 
-    public interface IDragHandler : IEventSystemHandler
-    {
-        void OnDrag(PointerEventData eventData);
-    }
-
-    public interface IBeginDragHandler : IEventSystemHandler
-    {
-        void OnBeginDrag(PointerEventData eventData);
-    }
-
-    public interface IEndDragHandler : IEventSystemHandler
-    {
-        void OnEndDrag(PointerEventData eventData);
-    }
-
     public abstract class UIBehaviour : MonoBehaviour
     {
     }
 
-    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler, IDragHandler, IBeginDragHandler, IEndDragHandler
+    // The event system calls OnPointerDown/Up/Click on a pointer event: the entries of that kind run.
+    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler
     {
         [Serializable]
         public class TriggerEvent : UnityEvent<BaseEventData>
@@ -249,14 +190,20 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public virtual void OnPointerEnter(PointerEventData eventData) { Execute(EventTriggerType.PointerEnter, eventData); }
-        public virtual void OnPointerExit(PointerEventData eventData) { Execute(EventTriggerType.PointerExit, eventData); }
-        public virtual void OnPointerDown(PointerEventData eventData) { Execute(EventTriggerType.PointerDown, eventData); }
-        public virtual void OnPointerUp(PointerEventData eventData) { Execute(EventTriggerType.PointerUp, eventData); }
-        public virtual void OnPointerClick(PointerEventData eventData) { Execute(EventTriggerType.PointerClick, eventData); }
-        public virtual void OnBeginDrag(PointerEventData eventData) { Execute(EventTriggerType.BeginDrag, eventData); }
-        public virtual void OnDrag(PointerEventData eventData) { Execute(EventTriggerType.Drag, eventData); }
-        public virtual void OnEndDrag(PointerEventData eventData) { Execute(EventTriggerType.EndDrag, eventData); }
+        public virtual void OnPointerDown(PointerEventData eventData)
+        {
+            Execute(EventTriggerType.PointerDown, eventData);
+        }
+
+        public virtual void OnPointerUp(PointerEventData eventData)
+        {
+            Execute(EventTriggerType.PointerUp, eventData);
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            Execute(EventTriggerType.PointerClick, eventData);
+        }
     }
 }
 
@@ -274,18 +221,6 @@ namespace UnityEngine.UI
         }
 
         public bool raycastTarget { get; set; } = true;
-
-        public RectTransform rectTransform
-        {
-            get { return transform as RectTransform; }
-        }
-
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
-        {
-            Color c = color;
-            c.a = alpha;
-            color = c;
-        }
     }
 
     public abstract class MaskableGraphic : Graphic
@@ -305,9 +240,6 @@ namespace UnityEngine.UI
 
         public int fontSize { get; set; } = 14;
         public TextAnchor alignment { get; set; }
-        public FontStyle fontStyle { get; set; }
-        public Font font { get; set; }
-        public bool supportRichText { get; set; } = true;
     }
 
     public class Image : MaskableGraphic
@@ -320,37 +252,32 @@ namespace UnityEngine.UI
             Filled = 3
         }
 
-        public Sprite sprite { get; set; }
-        public Sprite overrideSprite { get; set; }
-        public float fillAmount { get; set; } = 1f;
         public Type type { get; set; }
-        public bool preserveAspect { get; set; }
-        public Material material { get; set; }
-
-        public void SetNativeSize()
-        {
-        }
-    }
-
-    public class RawImage : MaskableGraphic
-    {
-        public Texture texture { get; set; }
+        public Sprite sprite { get; set; }
+        public float fillAmount { get; set; } = 1f;
     }
 
     public abstract class Selectable : UIBehaviour
     {
         public bool interactable { get; set; } = true;
-        public Graphic targetGraphic { get; set; }
 
-        public Image image
-        {
-            get { return targetGraphic as Image; }
-            set { targetGraphic = value; }
-        }
-
+        // As Unity: interactable, and so are the CanvasGroups above it (up to one with ignoreParentGroups).
         public virtual bool IsInteractable()
         {
-            return interactable;
+            if (!interactable)
+                return false;
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                CanvasGroup g = t.GetComponent<CanvasGroup>();
+                if (g != null && g.enabled)
+                {
+                    if (!g.interactable)
+                        return false;
+                    if (g.ignoreParentGroups)
+                        break;
+                }
+            }
+            return true;
         }
     }
 
@@ -378,31 +305,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Toggle : Selectable
-    {
-        [Serializable]
-        public class ToggleEvent : UnityEvent<bool>
-        {
-        }
-
-        [SerializeField]
-        bool m_IsOn;
-
-        public ToggleEvent onValueChanged = new ToggleEvent();
-
-        public bool isOn
-        {
-            get { return m_IsOn; }
-            set
-            {
-                if (m_IsOn == value)
-                    return;
-                m_IsOn = value;
-                onValueChanged.Invoke(value);
-            }
-        }
-    }
-
+    // Setting value clamps it and, when it changes, calls onValueChanged (as Unity does, enabled or not).
     public class Slider : Selectable
     {
         [Serializable]
@@ -416,8 +319,6 @@ namespace UnityEngine.UI
         float m_MinValue;
         [SerializeField]
         float m_MaxValue = 1f;
-        [SerializeField]
-        bool m_WholeNumbers;
         [SerializeField]
         SliderEvent m_OnValueChanged = new SliderEvent();
 
@@ -439,34 +340,15 @@ namespace UnityEngine.UI
             set { m_MaxValue = value; Set(m_Value, false); }
         }
 
-        public bool wholeNumbers
-        {
-            get { return m_WholeNumbers; }
-            set { m_WholeNumbers = value; Set(m_Value, false); }
-        }
-
         public float value
         {
-            get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; }
+            get { return m_Value; }
             set { Set(value, true); }
-        }
-
-        public float normalizedValue
-        {
-            get { return m_MaxValue == m_MinValue ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, value); }
-            set { this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value); }
-        }
-
-        public void SetValueWithoutNotify(float input)
-        {
-            Set(input, false);
         }
 
         void Set(float input, bool sendCallback)
         {
             float v = Mathf.Clamp(input, Mathf.Min(m_MinValue, m_MaxValue), Mathf.Max(m_MinValue, m_MaxValue));
-            if (m_WholeNumbers)
-                v = Mathf.Round(v);
             if (m_Value == v)
                 return;
             m_Value = v;
@@ -481,7 +363,6 @@ namespace UnityEngine.UI
         public class OptionData
         {
             public string text;
-            public Sprite image;
 
             public OptionData()
             {
@@ -520,22 +401,14 @@ namespace UnityEngine.UI
         public int value
         {
             get { return m_Value; }
-            set { Set(value, true); }
-        }
-
-        public void SetValueWithoutNotify(int input)
-        {
-            Set(input, false);
-        }
-
-        void Set(int input, bool sendCallback)
-        {
-            int v = m_Options.Count > 0 ? Mathf.Clamp(input, 0, m_Options.Count - 1) : input;
-            if (m_Value == v)
-                return;
-            m_Value = v;
-            if (sendCallback)
+            set
+            {
+                int v = m_Options.Count > 0 ? Mathf.Clamp(value, 0, m_Options.Count - 1) : value;
+                if (m_Value == v)
+                    return;
+                m_Value = v;
                 m_OnValueChanged.Invoke(v);
+            }
         }
 
         public void AddOptions(List<string> options)
@@ -543,183 +416,37 @@ namespace UnityEngine.UI
             foreach (string o in options)
                 m_Options.Add(new OptionData(o));
         }
-
-        public void AddOptions(List<OptionData> options)
-        {
-            m_Options.AddRange(options);
-        }
-
-        public void ClearOptions()
-        {
-            m_Options.Clear();
-            m_Value = 0;
-        }
-
-        public void RefreshShownValue()
-        {
-        }
     }
 
     public class InputField : Selectable
     {
-        [Serializable]
-        public class OnChangeEvent : UnityEvent<string>
-        {
-        }
-
-        [Serializable]
-        public class SubmitEvent : UnityEvent<string>
-        {
-        }
-
         [SerializeField]
         string m_Text = "";
-
-        public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public SubmitEvent onEndEdit = new SubmitEvent();
-        public int characterLimit { get; set; }
-        public Text textComponent { get; set; }
-        public Graphic placeholder { get; set; }
 
         public string text
         {
             get { return m_Text; }
-            set
-            {
-                string v = value ?? "";
-                if (characterLimit > 0 && v.Length > characterLimit)
-                    v = v.Substring(0, characterLimit);
-                if (m_Text == v)
-                    return;
-                m_Text = v;
-                onValueChanged.Invoke(v);
-            }
+            set { m_Text = value ?? ""; }
         }
     }
 
     public class ScrollRect : UIBehaviour
     {
-        [Serializable]
-        public class ScrollRectEvent : UnityEvent<Vector2>
-        {
-        }
-
         public RectTransform content { get; set; }
-        public RectTransform viewport { get; set; }
         public bool horizontal { get; set; } = true;
         public bool vertical { get; set; } = true;
-        public Vector2 velocity { get; set; }
-        public Vector2 normalizedPosition { get; set; }
-        public ScrollRectEvent onValueChanged = new ScrollRectEvent();
-
-        public float horizontalNormalizedPosition
-        {
-            get { return normalizedPosition.x; }
-            set { normalizedPosition = new Vector2(value, normalizedPosition.y); }
-        }
-
-        public float verticalNormalizedPosition
-        {
-            get { return normalizedPosition.y; }
-            set { normalizedPosition = new Vector2(normalizedPosition.x, value); }
-        }
-
-        public void StopMovement()
-        {
-            velocity = Vector2.zero;
-        }
     }
 
     public abstract class LayoutGroup : UIBehaviour
     {
-        public RectOffset padding { get; set; } = new RectOffset();
-        public TextAnchor childAlignment { get; set; }
     }
 
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
         public float spacing { get; set; }
-        public bool childForceExpandWidth { get; set; } = true;
-        public bool childForceExpandHeight { get; set; } = true;
-        public bool childControlWidth { get; set; }
-        public bool childControlHeight { get; set; }
     }
 
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
     {
-    }
-
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
-    {
-    }
-
-    public class GridLayoutGroup : LayoutGroup
-    {
-        public Vector2 cellSize { get; set; } = new Vector2(100f, 100f);
-        public Vector2 spacing { get; set; }
-    }
-
-    public class ContentSizeFitter : UIBehaviour
-    {
-    }
-
-    public class LayoutElement : UIBehaviour
-    {
-        public float preferredWidth { get; set; } = -1f;
-        public float preferredHeight { get; set; } = -1f;
-    }
-
-    public class Mask : UIBehaviour
-    {
-    }
-
-    public class Outline : UIBehaviour
-    {
-        public Color effectColor { get; set; } = new Color(0f, 0f, 0f, 0.5f);
-    }
-
-    public static class LayoutRebuilder
-    {
-        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot)
-        {
-        }
-
-        public static void MarkLayoutForRebuild(RectTransform rect)
-        {
-        }
-    }
-}
-
-namespace UnityEngine
-{
-    [Serializable]
-    public class RectOffset
-    {
-        public int left;
-        public int right;
-        public int top;
-        public int bottom;
-
-        public RectOffset()
-        {
-        }
-
-        public RectOffset(int left, int right, int top, int bottom)
-        {
-            this.left = left;
-            this.right = right;
-            this.top = top;
-            this.bottom = bottom;
-        }
-
-        public int horizontal
-        {
-            get { return left + right; }
-        }
-
-        public int vertical
-        {
-            get { return top + bottom; }
-        }
     }
 }
