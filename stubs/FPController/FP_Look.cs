@@ -20,7 +20,7 @@ public class FP_CameraLook : MonoBehaviour
 
     float pitch;
 
-    // Each frame the lookpad's x turns the player round its up axis and its y tilts the camera:
+    // Each frame the lookpad's x turns the player round its up axis and its y sets the camera's tilt:
     // one degree per unit of drag, times mySensSetting.
     void Update()
     {
@@ -30,14 +30,11 @@ public class FP_CameraLook : MonoBehaviour
         Vector2 look = input.mobileInputs.lookPad.LookInput() * mySensSetting;
         if (look.x != 0f)
             transform.Rotate(0f, look.x, 0f);
-        if (look.y != 0f)
-        {
-            Camera cam = GetComponentInChildren<Camera>();
-            if (cam == null)
-                return;
-            pitch = Mathf.Clamp(pitch - look.y, -MaxPitch, MaxPitch);
-            cam.transform.localRotation = Quaternion.Euler(pitch, 0f, 0f);
-        }
+        Camera cam = GetComponentInChildren<Camera>();
+        if (cam == null)
+            return;
+        pitch = Mathf.Clamp(pitch - look.y, -MaxPitch, MaxPitch);
+        cam.transform.localRotation = Quaternion.Euler(pitch, 0f, 0f);
     }
 }
 
