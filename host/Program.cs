@@ -21,6 +21,7 @@ public static class Program
   screen [filter]                 active texts, filled images, buttons, visible layers
   prefs                           the saved PlayerPrefs
   axis Name value                 set a virtual axis (Horizontal, Vertical, Mouse X, Mouse Y)
+  tilt x,y,z                      the device's acceleration (Input.acceleration)
   face Object                     turn the local player to face the object
   walk Object                     walk the local player up to the object
   event Name [arg]                an animation event on the local player
@@ -103,6 +104,9 @@ public static class Program
                 break;
             case "axis":
                 CrossPlatformInputManager.SetAxis(args[0], float.Parse(args[1], CultureInfo.InvariantCulture));
+                break;
+            case "tilt":
+                Input.acceleration = (Vector3)Parse(args[0], typeof(Vector3));
                 break;
             case "face":
                 Face(Find(args[0]).transform);
@@ -264,7 +268,7 @@ public static class Program
         var value = field != null
             ? field.GetValue(component)
             : type.GetProperty(parts[1], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(component);
-        if (value is System.Collections.IEnumerable list && !(value is string))
+        if (value is System.Collections.IEnumerable list && !(value is string) && !(value is UnityEngine.Object))
         {
             value = string.Join(", ", list.Cast<object>());
         }
@@ -282,25 +286,46 @@ public static class Program
         }
         foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>())
         {
-            if (text.isActiveAndEnabled && !string.IsNullOrEmpty(text.text) && (text.name + text.text).Contains(filter))
+            if (text.isActiveAndEnabled && Visible(text.transform) && !string.IsNullOrEmpty(text.text) && (text.name + text.text).Contains(filter))
             {
                 Console.WriteLine("[text] " + text.name + ": " + text.text.Replace("\n", " / "));
             }
         }
+        foreach (var field in UnityEngine.Object.FindObjectsOfType<InputField>())
+        {
+            if (field.gameObject.activeInHierarchy && Visible(field.transform) && field.name.Contains(filter))
+            {
+                Console.WriteLine("[input] " + field.name + ": " + field.text);
+            }
+        }
         foreach (var image in UnityEngine.Object.FindObjectsOfType<Image>())
         {
-            if (image.gameObject.activeInHierarchy && image.fillAmount < 1f && image.name.Contains(filter))
+            if (image.gameObject.activeInHierarchy && Visible(image.transform) && image.fillAmount < 1f && image.name.Contains(filter))
             {
                 Console.WriteLine("[fill] " + image.name + ": " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
             }
         }
         foreach (var button in UnityEngine.Object.FindObjectsOfType<Button>())
         {
-            if (button.gameObject.activeInHierarchy && button.name.Contains(filter))
+            if (button.gameObject.activeInHierarchy && Visible(button.transform) && button.name.Contains(filter))
             {
                 Console.WriteLine("[button] " + button.name + (button.interactable ? "" : " (off)"));
             }
         }
+    }
+
+    // Not under a layer faded out to nothing.
+    static bool Visible(Transform t)
+    {
+        for (; t != null; t = t.parent)
+        {
+            var group = t.GetComponent<CanvasGroup>();
+            if (group != null && group.alpha <= 0f)
+            {
+                return false;
+            }
+        }
+        return true;
     }
 
     static PlayerController LocalPlayer()

@@ -61,6 +61,10 @@ namespace UnityEngine
                     ResumeCoroutines(mb, false);
             }
             CallAll(all, "LateUpdate");
+            // Each camera "renders": its object's scripts get OnPreRender and OnPostRender.
+            Component[] cameraScripts = Array.FindAll(all, c => c.GetComponent<Camera>() != null);
+            CallAll(cameraScripts, "OnPreRender");
+            CallAll(cameraScripts, "OnPostRender");
             Physics.CheckTriggers();
             foreach (Component c in components.ToArray())
             {
