@@ -252,6 +252,11 @@ static class GameScene
         gc.countOfHunters = 4;   // the menu's room of five: the monster and four hunters
         gc.countOfHuntersText = global::Build.Text("HuntersLeft", t, "Hunters left: 4");
         gc.countOfHuntersText.gameObject.SetActive(false);
+        // The level's name typed out and the waiting line (the match's start turns their components off).
+        cc.startMessageText = global::Build.Text("LevelName", t);
+        cc.startMessageText.gameObject.AddComponent<SimpleAnim>();
+        cc.waitingStartPlayersText = global::Build.Text("WaitingPlayers", t, "waiting for players").gameObject.AddComponent<CanvasGroup>();
+        cc.waitingStartPlayersText.alpha = 0f;
 
         // Damage and totem arrows: templates the HUD copies under the arrow parent.
         cc.arrowParent = global::Build.Ui("Arrows", t).transform;
@@ -397,11 +402,6 @@ static class GameScene
         Transform t = screen.transform;
         gc.loading = global::Build.Ui("Loading", t).AddComponent<CanvasGroup>();
         CanvasController cc = gc.canvasController;
-        // The level's name typed out and the waiting line on the loading screen (the match's start turns their components off).
-        cc.startMessageText = global::Build.Text("LevelName", t);
-        cc.startMessageText.gameObject.AddComponent<SimpleAnim>();
-        cc.waitingStartPlayersText = global::Build.Text("WaitingPlayers", t, "waiting for players").gameObject.AddComponent<CanvasGroup>();
-        cc.waitingStartPlayersText.alpha = 0f;
 
         gc.pointLayer = global::Build.Ui("Result", t);
         Transform r = gc.pointLayer.transform;
