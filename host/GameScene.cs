@@ -253,9 +253,12 @@ static class GameScene
         gc.countOfHuntersText = global::Build.Text("HuntersLeft", t, "Hunters left: 4");
         gc.countOfHuntersText.gameObject.SetActive(false);
         // The level's name typed out and the waiting line (the match's start turns their components off).
-        cc.startMessageText = global::Build.Text("LevelName", t);
+        // They stand on a canvas of their own, seen while the HUD is still faded out.
+        Transform start = global::Build.Ui("StartCanvas").transform;
+        start.gameObject.AddComponent<Canvas>();
+        cc.startMessageText = global::Build.Text("LevelName", start);
         cc.startMessageText.gameObject.AddComponent<SimpleAnim>();
-        cc.waitingStartPlayersText = global::Build.Text("WaitingPlayers", t, "waiting for players").gameObject.AddComponent<CanvasGroup>();
+        cc.waitingStartPlayersText = global::Build.Text("WaitingPlayers", start, "waiting for players").gameObject.AddComponent<CanvasGroup>();
         cc.waitingStartPlayersText.alpha = 0f;
 
         // Damage and totem arrows: templates the HUD copies under the arrow parent.
