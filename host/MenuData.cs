@@ -122,7 +122,7 @@ static class MenuData
     }
 
     // The battle pass: 50 entries (ten pages of five), 100 badges apart up to 5000. Both rows cycle
-    // through every reward type; every tenth entry has no simple reward.
+    // through every reward type.
     static readonly BattlepassContentPart.Type[] SimpleTypes =
     {
         BattlepassContentPart.Type.Soft, BattlepassContentPart.Type.CharacterExp, BattlepassContentPart.Type.SimpleSafe,
@@ -146,9 +146,7 @@ static class MenuData
             pass[i] = new BattlepassContent
             {
                 costTrophies = 100 * (i + 1),
-                simpleContentContainer = i % 10 == 9
-                    ? new BattlepassContentPart[0]
-                    : new[] { Part(SimpleTypes[i % 9], i, icons) },
+                simpleContentContainer = new[] { Part(SimpleTypes[i % 9], i, icons) },
                 goldContentContainer = new[] { Part(GoldTypes[i % 9], i, icons) },
             };
         }

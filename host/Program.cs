@@ -314,7 +314,7 @@ public static class Program
         }
     }
 
-    // Not under a layer faded out to nothing.
+    // Not under a layer faded out to nothing (a group that ignores its parents' stops the search).
     static bool Visible(Transform t)
     {
         for (; t != null; t = t.parent)
@@ -323,6 +323,10 @@ public static class Program
             if (group != null && group.alpha <= 0f)
             {
                 return false;
+            }
+            if (group != null && group.ignoreParentGroups)
+            {
+                return true;
             }
         }
         return true;
