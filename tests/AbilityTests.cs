@@ -51,6 +51,22 @@ public class AbilityTests : Play
     }
 
     [Fact]
+    public void MonsterBlowsBreakAJamesNetTurret()
+    {
+        MonsterMatch(4);
+        Run("remote rpc 3001 PutTurrel 1,0,-15 turA", "walk Turret(Clone)", "face Turret(Clone)");
+        var turret = Get<TurrelController>();
+        Assert.False(turret.main);
+        for (int blow = 0; blow < 12 && turret != null; blow++)
+        {
+            Run("state enter", "event OnAttack");
+        }
+        Assert.True(turret == null);
+        Assert.Contains("[rpc] 1 GetTurrelDamage(\"turA\", ", output.ToString());
+        NoErrors();
+    }
+
+    [Fact]
     public void RitaMorganTurnsInvisibleHealsAndComesBack()
     {
         HunterMatch(2);
