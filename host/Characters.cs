@@ -193,7 +193,7 @@ static class Characters
             case PlayerController.Character.Hag:
                 GameObject grip = Engine.NewPrefab("DollGrip");
                 grip.AddComponent<Animator>();
-                pc.specialEffects = new[] { grip, Illusion(name) };   // 0: what holds a hunter (GetSprut); 1: held only
+                pc.specialEffects = new[] { grip };   // 0: what holds a hunter (GetSprut)
                 GameObject curse = Fx("CurseMark", 0f);
                 GameObject dollFx = Fx("DollPierce", 2f);
                 foreach (Weapon w in pc.abilityWeapon)
@@ -333,32 +333,6 @@ static class Characters
         turret.autoAim.layer = AutoAimLayer;
         turret.autoAim.AddComponent<SphereCollider>().radius = 1f;
         turret.autoAim.SetActive(false);
-        return go;
-    }
-
-    // The Hag's illusion: a copy of her with her weapons and skins (nothing in the scripts makes one yet).
-    static GameObject Illusion(string name)
-    {
-        GameObject go = Engine.NewPrefab("HagIllusion");
-        go.tag = "MonsterTarget";
-        var col = go.AddComponent<CapsuleCollider>();
-        col.center = new Vector3(0f, 1f, 0f);
-        var illusion = go.AddComponent<HagIllusionController>();
-        illusion.damage = 10f;
-        illusion.destroyFx = Fx("IllusionPoof", 2f);
-        illusion.mainSkins = new SkinnedMeshRenderer[SkinCount];
-        illusion.mainWeapon = new Weapon[WeaponCount];
-        illusion.abilityWeapon = new Weapon[WeaponCount];
-        Transform hand = Hand("Hand", go.transform, 0.3f);
-        for (int i = 0; i < SkinCount; i++)
-        {
-            illusion.mainSkins[i] = Skin(name + " Skin" + i, go.transform);
-        }
-        for (int i = 0; i < WeaponCount; i++)
-        {
-            illusion.mainWeapon[i] = Gun(name + " Weapon" + i, hand, hand, hand);
-            illusion.abilityWeapon[i] = Gun(name + " Special" + i, hand, hand, hand);
-        }
         return go;
     }
 }
