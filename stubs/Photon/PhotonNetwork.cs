@@ -57,11 +57,6 @@ public static class PhotonNetwork
         get { return currentRoom != null ? currentRoom.players.ToArray() : new PhotonPlayer[] { player }; }
     }
 
-    public static PhotonPlayer[] otherPlayers
-    {
-        get { return currentRoom != null ? currentRoom.players.FindAll(p => !p.IsLocal).ToArray() : new PhotonPlayer[0]; }
-    }
-
     public static PhotonPlayer masterClient
     {
         get { return currentRoom != null ? currentRoom.master : null; }

@@ -13,17 +13,12 @@ public enum PhotonTargets
     Others,
     MasterClient,
     AllBuffered,
-    OthersBuffered,
-    AllViaServer,
-    AllBufferedViaServer
+    OthersBuffered
 }
 
 public enum DisconnectCause
 {
-    ExceptionOnConnect,
-    DisconnectByServerTimeout,
-    DisconnectByClientTimeout,
-    DisconnectByServerUserLimit
+    ExceptionOnConnect
 }
 
 public enum CloudRegionCode
@@ -130,6 +125,4 @@ public class RoomOptions
 public class TypedLobby
 {
     public static readonly TypedLobby Default = new TypedLobby();
-
-    public string Name = "";
 }

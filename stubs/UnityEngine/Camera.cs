@@ -3,36 +3,11 @@ using System;
 
 namespace UnityEngine
 {
-    [Flags]
-    public enum DepthTextureMode
-    {
-        None = 0,
-        Depth = 1,
-        DepthNormals = 2,
-        MotionVectors = 4
-    }
-
     public class Camera : Behaviour
     {
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
-        public DepthTextureMode depthTextureMode { get; set; }
-
-        public static Camera main
-        {
-            get
-            {
-                foreach (Component c in Engine.components)
-                {
-                    Camera cam = c as Camera;
-                    if (cam != null && !cam.destroyed && cam.enabled && cam.gameObject.activeInHierarchy && !cam.gameObject.InPrefab
-                        && cam.CompareTag("MainCamera"))
-                        return cam;
-                }
-                return null;
-            }
-        }
 
         public float aspect
         {

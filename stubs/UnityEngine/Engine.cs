@@ -439,7 +439,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in objects.ToArray())
             {
-                if (!go.destroyed && go.transform.parent == null && !go.dontDestroy && !go.prefabRoot)
+                if (!go.destroyed && go.transform.parent == null && !go.prefabRoot)
                     DestroyNow(go);
             }
             Action builder;
@@ -469,11 +469,9 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float smoothDeltaTime { get { return deltaTime; } }
 
         internal static void ResetTime()
         {
@@ -504,17 +502,6 @@ namespace UnityEngine
                 return obj;
             return null;
         }
-
-        public static Object Load(string path, Type systemTypeInstance)
-        {
-            Object obj = Load(path);
-            return obj != null && systemTypeInstance.IsInstanceOfType(obj) ? obj : null;
-        }
-
-        public static T Load<T>(string path) where T : Object
-        {
-            return Load(path, typeof(T)) as T;
-        }
     }
 }
 
@@ -528,17 +515,6 @@ namespace UnityEngine.SceneManagement
         {
             get { return sceneName; }
         }
-
-        public bool isLoaded
-        {
-            get { return sceneName == SceneManager.activeScene; }
-        }
-    }
-
-    public enum LoadSceneMode
-    {
-        Single = 0,
-        Additive = 1
     }
 
     public static class SceneManager
@@ -551,11 +527,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static void LoadScene(string sceneName)
-        {
-            Engine.pendingScene = sceneName;
-        }
-
-        public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
             Engine.pendingScene = sceneName;
         }

@@ -15,7 +15,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelfValue = true;
-        internal bool dontDestroy;
         internal bool prefabRoot;
         Transform transformValue;
 
@@ -61,11 +60,6 @@ namespace UnityEngine
             get { return transformValue; }
         }
 
-        public GameObject gameObject
-        {
-            get { return this; }
-        }
-
         public bool activeSelf
         {
             get { return activeSelfValue; }
@@ -88,11 +82,6 @@ namespace UnityEngine
         internal bool InPrefab
         {
             get { return transformValue.root.gameObject.prefabRoot; }
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
         }
 
         public void SetActive(bool value)
@@ -153,16 +142,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-            {
-                if (!c.destroyed && c.GetType().Name == type)
-                    return c;
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
@@ -170,17 +149,6 @@ namespace UnityEngine
             {
                 if (!c.destroyed && c is T)
                     list.Add((T)(object)c);
-            }
-            return list.ToArray();
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> list = new List<Component>();
-            foreach (Component c in components)
-            {
-                if (!c.destroyed && type.IsInstanceOfType(c))
-                    list.Add(c);
             }
             return list.ToArray();
         }
@@ -195,21 +163,11 @@ namespace UnityEngine
             return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         }
 
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentInChildren(type, false);
-        }
-
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             List<Component> list = new List<Component>();
             Collect(transformValue, type, includeInactive, list, true);
             return list.Count > 0 ? list[0] : null;
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return GetComponentsInChildren<T>(false);
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
@@ -220,13 +178,6 @@ namespace UnityEngine
             for (int i = 0; i < list.Count; i++)
                 result[i] = (T)(object)list[i];
             return result;
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            List<Component> list = new List<Component>();
-            Collect(transformValue, type, includeInactive, list, false);
-            return list.ToArray();
         }
 
         static void Collect(Transform t, Type type, bool includeInactive, List<Component> list, bool firstOnly)
@@ -282,19 +233,9 @@ namespace UnityEngine
 
         // ---- messages ----
 
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
         public void SendMessage(string methodName, object value)
         {
             SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
         }
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -310,26 +251,6 @@ namespace UnityEngine
         }
 
         // ---- find ----
-
-        public static GameObject Find(string name)
-        {
-            string[] path = name.Trim('/').Split('/');
-            foreach (GameObject go in Engine.objects.ToArray())
-            {
-                if (go.destroyed || go.InPrefab || !go.activeInHierarchy || go.name != path[path.Length - 1])
-                    continue;
-                Transform t = go.transform;
-                bool ok = true;
-                for (int i = path.Length - 2; i >= 0 && ok; i--)
-                {
-                    t = t.parent;
-                    ok = t != null && t.name == path[i];
-                }
-                if (ok && (!name.StartsWith("/") || t.parent == null))
-                    return go;
-            }
-            return null;
-        }
 
         public static GameObject FindGameObjectWithTag(string tag)
         {

@@ -8,65 +8,24 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        internal string stateName;
-        internal float time;
-
-        public bool IsName(string name)
-        {
-            return stateName == name || (stateName != null && stateName.EndsWith("." + name));
-        }
-
-        public float normalizedTime
-        {
-            get { return time; }
-        }
     }
 
-    // Keeps parameters and the state Play() names; a state's normalizedTime grows by speed each second.
+    // Keeps parameters.
     public class Animator : Behaviour
     {
         Dictionary<string, object> parameters = new Dictionary<string, object>();
-        string state = "";
-        float stateStart;
 
         public float speed { get; set; } = 1f;
 
         public void SetTrigger(string name) { parameters[name] = true; }
-        public void ResetTrigger(string name) { parameters[name] = false; }
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
-
-        public bool GetBool(string name)
-        {
-            object v;
-            return parameters.TryGetValue(name, out v) && v is bool && (bool)v;
-        }
 
         public float GetFloat(string name)
         {
             object v;
             return parameters.TryGetValue(name, out v) && v is float ? (float)v : 0f;
-        }
-
-        public int GetInteger(string name)
-        {
-            object v;
-            return parameters.TryGetValue(name, out v) && v is int ? (int)v : 0;
-        }
-
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
-        {
-            state = stateName;
-            stateStart = Time.time - normalizedTime;
-        }
-
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            AnimatorStateInfo info = new AnimatorStateInfo();
-            info.stateName = state;
-            info.time = (Time.time - stateStart) * speed;
-            return info;
         }
     }
 
@@ -88,10 +47,7 @@ namespace UnityEngine
         float playingUntil = -1f;
 
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
 
         public bool isPlaying
         {
@@ -104,11 +60,6 @@ namespace UnityEngine
         }
 
         public void Stop()
-        {
-            playingUntil = -1f;
-        }
-
-        public void Pause()
         {
             playingUntil = -1f;
         }
@@ -129,10 +80,6 @@ namespace UnityEngine
     // ---- rendering holders ----
 
     public class Texture : Object
-    {
-    }
-
-    public class Texture2D : Texture
     {
     }
 
@@ -158,36 +105,8 @@ namespace UnityEngine
             textures = new Dictionary<string, Texture>(source.textures);
         }
 
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
-
-        public Texture mainTexture
-        {
-            get
-            {
-                Texture v;
-                return textures.TryGetValue("_MainTex", out v) ? v : null;
-            }
-            set { textures["_MainTex"] = value; }
-        }
-
         public void SetFloat(string name, float value) { floats[name] = value; }
         public void SetColor(string name, Color value) { colors[name] = value; }
-
-        public float GetFloat(string name)
-        {
-            float v;
-            return floats.TryGetValue(name, out v) ? v : 0f;
-        }
-
-        public Color GetColor(string name)
-        {
-            Color v;
-            return colors.TryGetValue(name, out v) ? v : Color.white;
-        }
     }
 
     // Unity's Renderer: `material(s)` gives the renderer its own copies of the shared ones on first use.
@@ -198,11 +117,6 @@ namespace UnityEngine
         bool instanced;
 
         public bool enabled { get; set; } = true;
-
-        public Bounds bounds
-        {
-            get { return new Bounds(transform.position, transform.lossyScale); }
-        }
 
         public Material sharedMaterial
         {
@@ -265,8 +179,6 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public float intensity { get; set; } = 1f;
-        public Color color { get; set; } = Color.white;
-        public float range { get; set; } = 10f;
     }
 
     public class Projector : Behaviour
@@ -278,10 +190,8 @@ namespace UnityEngine
     {
         public static bool fog { get; set; }
         public static Color fogColor { get; set; } = Color.gray;
-        public static float fogDensity { get; set; } = 0.01f;
         public static float fogStartDistance { get; set; }
         public static float fogEndDistance { get; set; } = 300f;
-        public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
     }
 
     public static class Gizmos
@@ -333,15 +243,6 @@ namespace UnityEngine
         public void Stop(bool withChildren)
         {
             Each(withChildren, p => { p.playing = false; p.paused = false; });
-        }
-
-        public void Pause(bool withChildren = true)
-        {
-            Each(withChildren, p => p.paused = true);
-        }
-
-        public void Emit(int count)
-        {
         }
     }
 

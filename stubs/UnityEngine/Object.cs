@@ -19,11 +19,6 @@ namespace UnityEngine
             set { objName = value; }
         }
 
-        public int GetInstanceID()
-        {
-            return m_InstanceID;
-        }
-
         public override string ToString()
         {
             return name + " (" + GetType().Name + ")";
@@ -77,20 +72,6 @@ namespace UnityEngine
             Engine.QueueDestroy(obj, Time.time + t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            Engine.DestroyNow(obj);
-        }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
-            GameObject go = target as GameObject;
-            if (go == null && target is Component)
-                go = ((Component)target).gameObject;
-            if (go != null)
-                go.transform.root.gameObject.dontDestroy = true;
-        }
-
         // ---- Find ----
 
         public static T FindObjectOfType<T>() where T : Object
@@ -136,11 +117,6 @@ namespace UnityEngine
 
         // ---- Instantiate ----
 
-        public static Object Instantiate(Object original)
-        {
-            return Clone(original, null, false, Vector3.zero, Quaternion.identity, true);
-        }
-
         public static Object Instantiate(Object original, Transform parent)
         {
             return Clone(original, parent, false, Vector3.zero, Quaternion.identity, false);
@@ -159,11 +135,6 @@ namespace UnityEngine
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
         {
             return Clone(original, parent, true, position, rotation, true);
-        }
-
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return (T)Instantiate((Object)original);
         }
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object

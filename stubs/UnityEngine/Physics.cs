@@ -8,48 +8,24 @@ namespace UnityEngine
     {
         Force = 0,
         Impulse = 1,
-        VelocityChange = 2,
-        Acceleration = 5
+        VelocityChange = 2
     }
 
     public enum QueryTriggerInteraction
     {
         UseGlobal = 0,
-        Ignore = 1,
         Collide = 2
     }
 
     public enum CollisionFlags
     {
         None = 0,
-        Sides = 1,
-        Above = 2,
         Below = 4
     }
 
     public struct LayerMask
     {
         static readonly string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
-
-        int mask;
-
-        public int value
-        {
-            get { return mask; }
-            set { mask = value; }
-        }
-
-        public static implicit operator int(LayerMask m)
-        {
-            return m.mask;
-        }
-
-        public static implicit operator LayerMask(int i)
-        {
-            LayerMask m = new LayerMask();
-            m.mask = i;
-            return m;
-        }
 
         public static int NameToLayer(string layerName)
         {
@@ -59,23 +35,6 @@ namespace UnityEngine
                     return i;
             }
             return -1;
-        }
-
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < builtIn.Length ? builtIn[layer] : "";
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int m = 0;
-            foreach (string n in layerNames)
-            {
-                int l = NameToLayer(n);
-                if (l >= 0)
-                    m |= 1 << l;
-            }
-            return m;
         }
     }
 
@@ -96,11 +55,6 @@ namespace UnityEngine
         {
             get { return colliderValue != null ? colliderValue.transform : null; }
         }
-
-        public Rigidbody rigidbody
-        {
-            get { return colliderValue != null ? colliderValue.attachedRigidbody : null; }
-        }
     }
 
     public class Rigidbody : Component
@@ -108,8 +62,6 @@ namespace UnityEngine
         // Only an impulse changes velocity; nothing moves by itself.
         public Vector3 velocity { get; set; }
         public float mass { get; set; } = 1f;
-        public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
@@ -311,11 +263,6 @@ namespace UnityEngine
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
 
-        public bool isGrounded
-        {
-            get { return true; }
-        }
-
         public CollisionFlags Move(Vector3 motion)
         {
             if (!enabled)
@@ -349,7 +296,6 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
         public const int AllLayers = -1;
-        public const int IgnoreRaycastLayer = 1 << 2;
 
         public static bool queriesHitTriggers { get; set; } = true;
 
@@ -378,13 +324,6 @@ namespace UnityEngine
             return !c.destroyed && c.enabled && c.gameObject.activeInHierarchy && !c.gameObject.InPrefab;
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity,
-            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            RaycastHit hit;
-            return Raycast(origin, direction, out hit, maxDistance, layerMask, queryTriggerInteraction);
-        }
-
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity,
             int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
@@ -394,12 +333,6 @@ namespace UnityEngine
                 return false;
             hitInfo = all[0];
             return true;
-        }
-
-        public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers,
-            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return Raycast(ray.origin, ray.direction, maxDistance, layerMask, queryTriggerInteraction);
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers,
