@@ -30,6 +30,18 @@ public class AbilityTests : Play
     }
 
     [Fact]
+    public void WilliamsChargedShotAddsDamageForFiveSeconds()
+    {
+        Save(("Char_0CurTalant", 1));
+        HunterMatch(0);
+        Run("tap CanvasController.OnUseAbility");
+        Assert.Equal(new[] { 29.5f, 37.5f }, new[] { Me.minDamage, Me.maxDamage });
+        Run("wait 5.1");
+        Assert.Equal(new[] { 20f, 28f }, new[] { Me.minDamage, Me.maxDamage });
+        NoErrors();
+    }
+
+    [Fact]
     public void JamesNetPutsATurretThatShootsTheMonster()
     {
         HunterMatch(1);
@@ -79,6 +91,7 @@ public class AbilityTests : Play
         Assert.NotNull(Find("InvisibilitySmoke(Clone)"));
         Run("wait 9.5");
         Assert.Equal(30f * Mathf.Pow(1.05f, 9), Me.currHp, 2);
+        Assert.Equal(4f, Me.GetComponent<FP_Controller>().walkSpeed);
         Assert.Same(normal, post.settings);
         Assert.Equal("RitaMorgan Special0 special 1", Me.mainSkins[0].sharedMaterial.name);
         Assert.False(Me.abilityUsed);
@@ -108,6 +121,7 @@ public class AbilityTests : Play
     public void ButcherRunsWithTheChainsawThroughAHunter()
     {
         MonsterMatch(4);
+        Player(3001).transform.position = Player(2001).transform.position + Vector3.right * 0.9f;
         Run("walk William(Clone)", "face William(Clone)", "tap CanvasController.OnUseAbility");
         Assert.False(Me.GetComponent<FP_Controller>().canControl);
         Run("event ShowSaw");
@@ -116,6 +130,7 @@ public class AbilityTests : Play
         Run("event StartMove", "wait 0.5");
         Assert.InRange(100.5f - Player(2001).currHp, 150f, 210f);
         Run("wait 4", "event HideSaw", "wait 1.1");
+        Assert.Equal(new[] { 1, 1 }, new[] { 2001, 3001 }.Select(v => output.ToString().Split("[rpc] " + v + " GetDamage(").Length - 1));
         Assert.True(Me.GetComponent<FP_Controller>().canControl && Me.GetComponentInChildren<AutoAim>().enabled);
         Assert.True(Me.mainWeapon[0].body.activeSelf);
         NoErrors();

@@ -37,6 +37,26 @@ public class MatchRulesTests : Play
     }
 
     [Fact]
+    public void EachOfJamesNetsPelletsHurtsTheMonsterAlike()
+    {
+        HunterMatch(1);
+        Run("walk Butcher(Clone)", "face Butcher(Clone)", "event OnAttack");
+        Assert.InRange(1000.5f - Player(1001).currHp, 5 * 1.6f, 5 * 2.4f);
+        NoErrors();
+    }
+
+    [Fact]
+    public void FirstMatchHintsCountTheirSecondsFromTheStart()
+    {
+        MonsterMatch(4, ready: 1);
+        Run("wait 14");
+        Assert.True(Game.gameStart && Game.canvasController.tutorialInterfaceMessage.activeSelf);
+        Run("wait 4.5");
+        Assert.False(Game.canvasController.tutorialInterfaceMessage.activeSelf);
+        NoErrors();
+    }
+
+    [Fact]
     public void FallingTotemsOpenTheButcherPerksInOrder()
     {
         MonsterMatch(4);
@@ -149,6 +169,7 @@ public class MatchRulesTests : Play
         Assert.Equal(40, Pref("HuntPoints"));
         Assert.Equal(80, Pref("X2Hp"));
         Assert.Equal(5000, Pref("CurrBP"));
+        Assert.Equal("2", Game.battlepassPointsLayer.transform.GetChild(1).GetComponent<Text>().text);
         NoErrors();
     }
 }

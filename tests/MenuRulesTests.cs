@@ -65,6 +65,15 @@ public class MenuRulesTests : Play
     }
 
     [Fact]
+    public void MonstersGainTheirOwnRatesPastLevelFiveWhoeverIsCurrent()
+    {
+        Save(("Char_4Lvl", 6));
+        Layer(2);
+        Assert.Equal(new[] { "1496", "73-102" }, new[] { Text("HpValue"), Text("DamageValue") });
+        NoErrors();
+    }
+
+    [Fact]
     public void BattlePassClaimsApplyEachRewardTypeOfBothRows()
     {
         Save(("CurrBP", 5000), ("BPSeason1", 1));
@@ -115,6 +124,8 @@ public class MenuRulesTests : Play
         Assert.Equal(soft + big.Where(l => l.StartsWith("Silver")).Sum(l => int.Parse(l.Split('+')[1])), Pref("Soft"));
         Assert.Equal(0, Pref("HPBox"));
         Assert.Null(Find("SafeButton"));
+        Assert.Contains("HPDoubler +5", big);
+        Assert.Equal(5, Pref("X2Hp"));
         NoErrors();
     }
 

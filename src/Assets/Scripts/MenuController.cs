@@ -1157,11 +1157,11 @@ public class MenuController : MonoBehaviour, IUnityAdsListener
 		float _damage = 0.05f;
 		for (int i = charactersSettings[charId]._currLevel; i < charactersSettings[charId].level; i++)
 		{
-			if (currCharId > 3)
+			if (charId > 3)
 			{
 				_damage = 0.08f;
 				_hp = 0.08f;
-				if (charactersSettings[currCharId].level > 4)
+				if (i > 4)
 				{
 					_hp = 0.1f;
 				}
@@ -1950,6 +1950,7 @@ public class MenuController : MonoBehaviour, IUnityAdsListener
 				case Loot.Type.HpDoubler:
 					lootView.transform.GetChild(i).GetChild(0).GetComponent<Text>().text = "HPDoubler";
 					lootView.transform.GetChild(i).GetChild(2).GetComponent<Text>().text = "+" + currSafeLoot[i].value;
+					CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("X2Hp", CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("X2Hp") + currSafeLoot[i].value);
 					break;
 				case Loot.Type.Talant:
 					lootView.transform.GetChild(i).GetChild(0).GetComponent<Text>().text = charactersSettings[currSafeLoot[i].forCharacterId].characterName + "Talant";

@@ -876,8 +876,10 @@ public class PlayerController : Photon.MonoBehaviour
             {
                 mainCamera.fieldOfView = 63;
                 MMVibrationManager.Haptic(HapticTypes.MediumImpact);
+                float shotDamage = damage;
                 for (int i = 0; i < bulletCount; i++)
                 {
+                    damage = shotDamage;
                     RaycastHit hit = new RaycastHit();
 
                     Ray ray = mainCamera.ScreenPointToRay(new Vector3(Screen.width / 2,Screen.height / 2, 0));
@@ -1549,7 +1551,7 @@ public class PlayerController : Photon.MonoBehaviour
                         mainWeapon[mainWeaponSkinId].body.GetComponent<MeshRenderer>().material
                             = mainWeapon[mainWeaponSkinId].specialMaterials[1];
                         abilityUsed = true;
-                        StartCoroutine(LocalAbilityDisabler(5));
+                        StartCoroutine(LocalAbilityDisabler(5, adder));
                         break;
                     }
                 }
@@ -1557,7 +1559,7 @@ public class PlayerController : Photon.MonoBehaviour
         }
     }
 
-    IEnumerator LocalAbilityDisabler(float time)
+    IEnumerator LocalAbilityDisabler(float time, float adder)
     {
         yield return new WaitForSeconds(time);
         abilityUsed = false;
@@ -1568,6 +1570,8 @@ public class PlayerController : Photon.MonoBehaviour
                 {
                     case 1:
                     {
+                        minDamage -= adder;
+                        maxDamage -= adder;
                         mainWeapon[mainWeaponSkinId].body.GetComponent<MeshRenderer>().material 
                             = mainWeapon[mainWeaponSkinId].specialMaterials[0];
                         break;
@@ -2091,7 +2095,7 @@ public class PlayerController : Photon.MonoBehaviour
                 }
                 for (int i = 0; i < toches.Count; i++)
                 {
-                    if (col != toches[i])
+                    if (!toches.Contains(col))
                     {
                         if (i == toches.Count - 1)
                         {
@@ -2502,9 +2506,12 @@ public class PlayerController : Photon.MonoBehaviour
         if (photonView.isMine)
         {
             mainCamera.GetComponent<SleekRenderPostProcess>().settings = mainSettings;
+            if (anim.speed > 1f)
+            {
+                fpController.walkSpeed /= 1.4f;
+                fpController.runSpeed /= 1.4f;
+            }
             anim.speed = 1f;
-            fpController.walkSpeed /= 1.4f;
-            fpController.runSpeed /= 1.4f;
             
         }
         if (gameController.myPlayer.monster)

@@ -569,9 +569,9 @@ public class GameController : Photon.MonoBehaviour {
         {
             yield return new WaitForSeconds(.05f);
 
-            battlepassPointsLayer.transform.GetChild(1).GetComponent<Text>().text = target.ToString();
-
             target++;
+
+            battlepassPointsLayer.transform.GetChild(1).GetComponent<Text>().text = target.ToString();
         }
         
         yield return new WaitForSeconds(.5f);

@@ -7,11 +7,13 @@ public class TutorialMessageTextController : MonoBehaviour
     Transform target;
     Camera cam;
     bool follow;
+    GameController gameController;
 
     public void GetTarget(Transform _target, Camera _camera, GameController _gameController, int _id)
     {
         target = _target;
         cam = _camera;
+        gameController = _gameController;
         follow = true;
     }
 
@@ -32,6 +34,12 @@ public class TutorialMessageTextController : MonoBehaviour
             messageText.text = messageText.text + message[i];
             yield return new WaitForSeconds(0.03f);
         }
+
+        // The countdown starts with the match, not while the loading screen still waits.
+        if (gameController == null)
+            gameController = GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>();
+        while (!gameController.gameStart)
+            yield return null;
 
         yield return new WaitForSeconds(4);
 
