@@ -1,4 +1,6 @@
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 // Small helpers for the scene builders: Unity's editor would hold these objects in scene files.
@@ -44,6 +46,25 @@ static class Build
         var image = Ui(name, parent).AddComponent<Image>();
         image.sprite = sprite;
         return image;
+    }
+
+    // A button's onClick bound to what the scene calls (an Image for the pointer to meet, a Button if there is none).
+    public static void Click(GameObject go, UnityAction onClick)
+    {
+        if (go.GetComponent<Image>() == null)
+        {
+            go.AddComponent<Image>();
+        }
+        var button = go.GetComponent<Button>() ?? go.AddComponent<Button>();
+        button.onClick.AddListener(onClick);
+    }
+
+    public static void Trigger(GameObject go, EventTriggerType type, UnityAction call)
+    {
+        var trigger = go.GetComponent<EventTrigger>() ?? go.AddComponent<EventTrigger>();
+        var entry = new EventTrigger.Entry { eventID = type };
+        entry.callback.AddListener(data => call());
+        trigger.triggers.Add(entry);
     }
 
     // Blank placeholders for art and sound.

@@ -292,7 +292,7 @@ static class GameScene
         gc.map.playerIcon = (RectTransform)global::Build.Image("PlayerIcon", map.transform).transform;
 
         // The match menu: sensitivity, auto or manual shot, quit.
-        Click(global::Build.Ui("MenuButton", t), cc.OnMainMenuButton);
+        global::Build.Click(global::Build.Ui("MenuButton", t), cc.OnMainMenuButton);
         cc.menuLayer = global::Build.Ui("MenuLayer", t);
         Transform menu = cc.menuLayer.transform;
         cc.sensetivityText = global::Build.Text("Sensitivity", menu);
@@ -300,11 +300,11 @@ static class GameScene
         cc.sensetivitySlider.minValue = 0.1f;
         cc.sensetivitySlider.maxValue = 2f;
         cc.autoShotButton = global::Build.Image("AutoShot", menu);
-        Click(cc.autoShotButton.gameObject, () => cc.OnChangeAttackType(true));
+        global::Build.Click(cc.autoShotButton.gameObject, () => cc.OnChangeAttackType(true));
         cc.nonAutoShotButton = global::Build.Image("ManualShot", menu);
-        Click(cc.nonAutoShotButton.gameObject, () => cc.OnChangeAttackType(false));
-        Click(global::Build.Ui("Quit", menu), cc.OnQuit);
-        Click(global::Build.Ui("Back", menu), cc.OnCancelQuit);
+        global::Build.Click(cc.nonAutoShotButton.gameObject, () => cc.OnChangeAttackType(false));
+        global::Build.Click(global::Build.Ui("Quit", menu), cc.OnQuit);
+        global::Build.Click(global::Build.Ui("Back", menu), cc.OnCancelQuit);
         cc.menuLayer.SetActive(false);
 
         // First-match hints: one on the interface, and a template for those over the world.
@@ -322,21 +322,28 @@ static class GameScene
         cc.mobileInputs = controls.AddComponent<Inputs>();
         cc.mobileInputs.lookPad = global::Build.Add<FP_Lookpad>("LookPad", c);
         cc.mobileInputs.crouchButton = global::Build.Add<Button>("Crouch", c);
+        // The fire button (manual shot): the player aims, and so shoots, while a finger is on it.
         cc.shotButton = global::Build.Ui("Shot", c);
         cc.shotButton.AddComponent<Image>();
-        cc.shotButton.AddComponent<Button>();
+        global::Build.Trigger(cc.shotButton, EventTriggerType.PointerDown, () => gc.myPlayer.GetComponent<FP_Controller>().aim = true);
+        global::Build.Trigger(cc.shotButton, EventTriggerType.PointerUp, () => gc.myPlayer.GetComponent<FP_Controller>().aim = false);
+        // Pressable once the ability bar is full (UpdateAbilityProgress).
         cc.abilityButton = global::Build.Ui("AbilityButton", c);
         cc.abilityButton.AddComponent<Image>();
-        cc.abilityButton.AddComponent<CanvasGroup>().alpha = 0.5f;
-        Trigger(cc.abilityButton, EventTriggerType.PointerDown, cc.OnUseAbility);
+        var abilityGroup = cc.abilityButton.AddComponent<CanvasGroup>();
+        abilityGroup.alpha = 0.5f;
+        abilityGroup.blocksRaycasts = false;
+        global::Build.Trigger(cc.abilityButton, EventTriggerType.PointerDown, cc.OnUseAbility);
         cc.jamesNetButtons = global::Build.Ui("TurretButtons", c);
-        Click(global::Build.Ui("PutTurret", cc.jamesNetButtons.transform), () => cc.JamesNetUseTurrel(true));
-        Click(global::Build.Ui("CancelTurret", cc.jamesNetButtons.transform), () => cc.JamesNetUseTurrel(false));
+        global::Build.Click(global::Build.Ui("PutTurret", cc.jamesNetButtons.transform), () => cc.JamesNetUseTurrel(true));
+        global::Build.Click(global::Build.Ui("CancelTurret", cc.jamesNetButtons.transform), () => cc.JamesNetUseTurrel(false));
         cc.jamesNetButtons.SetActive(false);
 
-        // Both appear when the match starts.
+        // Both appear, and take presses, when the match starts.
         hudGroup.alpha = 0f;
+        hudGroup.blocksRaycasts = false;
         controlsGroup.alpha = 0f;
+        controlsGroup.blocksRaycasts = false;
         gc.canvases = new[] { hudGroup, controlsGroup };
     }
 
@@ -372,8 +379,8 @@ static class GameScene
         view.discriptionPopup.SetActive(false);
         view.animations = new[] { view.avatar.gameObject.AddComponent<SimpleAnim>() };
         view.animations[0].animType = SimpleAnim.Type.pulse;
-        Trigger(go, EventTriggerType.PointerDown, () => cc.OnPerkDown(id));
-        Trigger(go, EventTriggerType.PointerUp, () => cc.OnPerkUp(id));
+        global::Build.Trigger(go, EventTriggerType.PointerDown, () => cc.OnPerkDown(id));
+        global::Build.Trigger(go, EventTriggerType.PointerUp, () => cc.OnPerkUp(id));
         go.SetActive(false);
         return view;
     }
@@ -450,7 +457,7 @@ static class GameScene
         var exitGroup = gc.exitButtonLayer.AddComponent<CanvasGroup>();
         exitGroup.alpha = 0f;
         exitGroup.blocksRaycasts = false;
-        Click(global::Build.Ui("ExitButton", gc.exitButtonLayer.transform), cc.OnQuit);
+        global::Build.Click(global::Build.Ui("ExitButton", gc.exitButtonLayer.transform), cc.OnQuit);
         gc.pointLayer.SetActive(false);
     }
 
@@ -467,22 +474,5 @@ static class GameScene
     {
         go.AddComponent<SimpleAnim>();
         return go;
-    }
-
-    static void Click(GameObject go, UnityEngine.Events.UnityAction onClick)
-    {
-        if (go.GetComponent<Image>() == null)
-        {
-            go.AddComponent<Image>();
-        }
-        go.AddComponent<Button>().onClick.AddListener(onClick);
-    }
-
-    static void Trigger(GameObject go, EventTriggerType type, UnityEngine.Events.UnityAction call)
-    {
-        var trigger = go.GetComponent<EventTrigger>() ?? go.AddComponent<EventTrigger>();
-        var entry = new EventTrigger.Entry { eventID = type };
-        entry.callback.AddListener(data => call());
-        trigger.triggers.Add(entry);
     }
 }

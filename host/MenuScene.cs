@@ -3,10 +3,11 @@ using NiobiumStudios;
 using SleekRender;
 using taecg.tools.mobileFastShadow;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 // The "Menu" scene as Unity's editor would hold it: the objects the menu's scripts look up or bind,
-// with every reference filled in. Game data in MenuData.
+// with every reference filled in and every button bound to the method the scene calls. Game data in MenuData.
 static class MenuScene
 {
     public static void Build()
@@ -107,9 +108,21 @@ static class MenuScene
             }
         }
 
+        // the tabs that open layers 0, 1, 2 and 4
+        var tabs = Ui("Tabs", ct).transform;
+        string[] tabNames = { "MainTab", "HuntersTab", "MonstersTab", null, "SettingsTab" };
+        for (int i = 0; i < tabNames.Length; i++)
+        {
+            int layer = i;
+            if (tabNames[i] != null)
+            {
+                Click(Image(tabNames[i], tabs).gameObject, () => menu.OnChangeLayer(layer));
+            }
+        }
+
         // main layer: the battle pass button with its bar and next prize
         var bpButton = Image("BattlepassButton", menu.layers[0].transform);
-        bpButton.gameObject.AddComponent<Button>();
+        Click(bpButton.gameObject, () => menu.OnChangeLayer(5));
         menu.menuBPBar = Image("MenuBPBar", bpButton.transform);
         menu.menuBPText = Text("MenuBPText", bpButton.transform);
         menu.menuBPnextContent = Image("MenuBPNext", bpButton.transform);
@@ -118,8 +131,7 @@ static class MenuScene
 
         // the start button (shown on the main and character layers), the hunt points of the next match on it
         menu.startButton = Add<CanvasGroup>("StartButton", ct);
-        menu.startButton.gameObject.AddComponent<Image>();
-        menu.startButton.gameObject.AddComponent<Button>();
+        Click(menu.startButton.gameObject, menu.OnStart);
         menu.hunterPointsOnStartButtonIcon = (RectTransform)Ui("HuntPointsIcon", menu.startButton.transform).transform;
         menu.timeHuntPointsText = Text("TimeHuntPoints", menu.startButton.transform);
         menu.timeHuntPointsText.gameObject.AddComponent<SimpleAnim>();
@@ -133,10 +145,11 @@ static class MenuScene
             var buttons = Ui(layer == 0 ? "HunterButtons" : "MonsterButtons", lt).transform;
             for (int id = layer * 4; id < (layer == 0 ? 4 : characters.Length); id++)
             {
+                int charId = id;
                 menu.charactersButtons[id] = Image(MenuData.Names[id] + " Button", buttons).gameObject;
-                menu.charactersButtons[id].AddComponent<Button>();
+                Click(menu.charactersButtons[id], () => menu.OnChangeCharacter(charId));
             }
-            menu.characterInformationLayers[layer] = InformationLayer(layer == 0 ? "HunterInformation" : "MonsterInformation", lt);
+            menu.characterInformationLayers[layer] = InformationLayer(layer == 0 ? "HunterInformation" : "MonsterInformation", lt, menu);
         }
 
         // settings layer
@@ -145,8 +158,9 @@ static class MenuScene
         menu.graphicsButtons = new GameObject[graphics.Length];
         for (int i = 0; i < graphics.Length; i++)
         {
+            int level = i;
             menu.graphicsButtons[i] = Image("Graphics " + graphics[i], settings).gameObject;
-            menu.graphicsButtons[i].AddComponent<Button>();
+            Click(menu.graphicsButtons[i], () => menu.OnChangeGraphics(level));
         }
         menu.languageDropdown = Ui("LanguageDropdown", settings).AddComponent<Dropdown>();
         menu.languageDropdown.AddOptions(new List<string>
@@ -157,6 +171,8 @@ static class MenuScene
         menu.volumeSlider.maxValue = 1;
         menu.volumeSlider.onValueChanged.AddListener(v => menu.OnChangeVolume());
         menu.volumeValueText = Text("VolumeValue", settings);
+        Click(Image("MailButton", settings).gameObject, menu.SendEmail);
+        Click(Image("CommunityButton", settings).gameObject, menu.OpenVKPage);
 
         // battle pass layer: page title and dots, badges bar, the page's three rows of five slots
         Transform bp = menu.layers[5].transform;
@@ -165,13 +181,18 @@ static class MenuScene
         menu.pageDots = new GameObject[10];
         for (int i = 0; i < menu.pageDots.Length; i++)
         {
+            int page = i;
             menu.pageDots[i] = Image("Dot " + i, dots).gameObject;
             menu.pageDots[i].AddComponent<CanvasGroup>();
+            Click(menu.pageDots[i], () => menu.OpenPage(page));
         }
         menu.battlepassBar = Image("BattlepassBar", bp);
         menu.trophiesBattlepassText = Text("TrophiesText", bp);
         var pages = Ui("Pages", bp);
         pages.AddComponent<ScrollRect>().horizontal = false;
+        // a finger down on the pages lets them slide; a slide past 70 turns the page
+        Trigger(pages, EventTriggerType.PointerDown, menu.OnDownSlider);
+        Trigger(pages, EventTriggerType.PointerUp, menu.OnUpSlider);
         menu.contentParent = Ui("Content", pages.transform).transform;
         string[] rows = { "Costs", "Simple", "Gold" };
         foreach (string r in rows)
@@ -217,7 +238,7 @@ static class MenuScene
         menu.hunterPointsText.AddComponent<destroyMe>().deathtimer = 2;
 
         var safeButton = Image("SafeButton", mainBox);
-        safeButton.gameObject.AddComponent<Button>();
+        Click(safeButton.gameObject, () => menu.GetCaseEnvironment(false));
         Image("Icon", safeButton.transform).gameObject.AddComponent<SimpleAnim>();
         Text("SafeCount", Ui("Counter", safeButton.transform).transform);
         menu.simpleCaseButton = safeButton.gameObject;
@@ -235,9 +256,11 @@ static class MenuScene
         hpReward.menuController = menu;
         timed.onClaimPrize.AddListener(hpReward.AddHuntPoints);
         menu.hpReward = hpReward;
+        // a tap on the bar brings in the hunt points earned in matches
+        Click(hp.gameObject, hpReward.GetHP);
 
         menu.simpleCaseOpenButton = Image("OpenSafeButton", box).gameObject;
-        menu.simpleCaseOpenButton.AddComponent<Button>();
+        Click(menu.simpleCaseOpenButton, menu.OnOpenSimpleCaseButton);
         menu.simpleCaseOpenButton.SetActive(false);
         var lootView = Ui("LootView", box);
         for (int i = 0; i < 3; i++)
@@ -253,7 +276,7 @@ static class MenuScene
         }
         menu.lootView = lootView;
         menu.adButton = Image("AdButton", box).gameObject;
-        menu.adButton.AddComponent<Button>();
+        Click(menu.adButton, menu.AdShow);
         menu.adButton.AddComponent<SimpleAnim>();
         menu.adButton.SetActive(false);
 
@@ -265,7 +288,7 @@ static class MenuScene
         menu.waitingCanvas.blocksRaycasts = false;
         menu.waitingText = Text("WaitingText", waiting.transform, "room search...");
         menu.cancelStartButton = Image("CancelButton", waiting.transform).gameObject;
-        menu.cancelStartButton.AddComponent<Button>();
+        Click(menu.cancelStartButton, menu.OnCancelStart);
         menu.cancelStartButton.SetActive(false);
         var loading = Ui("LoadingView");
         loading.AddComponent<Canvas>();
@@ -275,7 +298,7 @@ static class MenuScene
 
     // A character's information layer, children at the indexes MenuController reads:
     // 0 stats page, 1 bio page, 2 skins page, 3-5 their tabs, 6 skin information, 7 perks tab, 8 perks page, 9 locked.
-    static GameObject InformationLayer(string name, Transform parent)
+    static GameObject InformationLayer(string name, Transform parent, MenuController menu)
     {
         var layer = Ui(name, parent);
         Transform t = layer.transform;
@@ -297,13 +320,16 @@ static class MenuScene
         }
         for (int i = 0; i < 3; i++)
         {
+            // held: the talent's information; let go: an open one becomes current
+            int id = i;
             var talent = Image("Talent " + i, stats).gameObject;
-            talent.AddComponent<Button>();
+            Trigger(talent, EventTriggerType.PointerDown, () => menu.SelectTalant(id));
+            Trigger(talent, EventTriggerType.PointerUp, () => menu.UnselectTalant(id));
             talent.AddComponent<CanvasGroup>();
             Image("Icon", Ui("Frame", talent.transform).transform);
         }
         var upgrade = Image("UpgradeButton", stats).gameObject;
-        upgrade.AddComponent<Button>();
+        Click(upgrade, menu.OnUpgradeLevelButton);
         upgrade.AddComponent<CanvasGroup>();
         Text("Label", upgrade.transform, "upgrade");
         Text("Cost", upgrade.transform);
@@ -324,15 +350,17 @@ static class MenuScene
         // 2 skins: character, weapon and special groups, each 0 title, 1 three skin buttons (1 frame, 0 icon)
         var skins = Ui("SkinsPage", t);
         Transform groups = Ui("Groups", skins.transform).transform;
-        foreach (string kind in new[] { "CharacterSkins", "WeaponSkins", "SpecialSkins" })
+        string[] kinds = { "CharacterSkins", "WeaponSkins", "SpecialSkins" };
+        for (int k = 0; k < kinds.Length; k++)
         {
-            Transform group = Ui(kind, groups).transform;
-            Text("Title", group, kind);
+            Transform group = Ui(kinds[k], groups).transform;
+            Text("Title", group, kinds[k]);
             Transform buttons = Ui("Buttons", group).transform;
             for (int i = 0; i < 3; i++)
             {
+                int buttonId = k * 3 + i;
                 var skin = Image("Skin " + i, buttons).gameObject;
-                skin.AddComponent<Button>();
+                Click(skin, () => menu.OnSkinButton(buttonId));
                 Ui("Back", skin.transform);
                 Image("Icon", Ui("Frame", skin.transform).transform);
             }
@@ -340,9 +368,11 @@ static class MenuScene
         skins.SetActive(false);
 
         // 3-5 the tabs of pages 0-2
-        foreach (string tab in new[] { "StatsTab", "BioTab", "SkinsTab" })
+        string[] pageTabs = { "StatsTab", "BioTab", "SkinsTab" };
+        for (int i = 0; i < pageTabs.Length; i++)
         {
-            Image(tab, t).gameObject.AddComponent<Button>();
+            int page = i;
+            Click(Image(pageTabs[i], t).gameObject, () => menu.ChangeListOnCharacterInformationLayer(page));
         }
 
         // 6 skin information: 0 name, 1 quality frame with the icon, 2 effect, 3 question, 4 back, 5 actions
@@ -352,24 +382,25 @@ static class MenuScene
         Image("Icon", Ui("Frame", Image("Quality", si).transform).transform);
         Text("SkinEffect", si);
         Text("Question", si);
-        Image("BackButton", si).gameObject.AddComponent<Button>();
+        Click(Image("BackButton", si).gameObject, menu.OnBackFromSkinInformationLayer);
         Transform actions = Ui("Actions", si).transform;
         foreach (string buy in new[] { "BuySoft", "BuyHard" })
         {
+            bool hard = buy == "BuyHard";
             var b = Image(buy, actions).gameObject;
-            b.AddComponent<Button>();
+            Click(b, () => menu.OnBuyItem(hard));
             b.AddComponent<CanvasGroup>();
             Text("Price", b.transform);
             b.SetActive(false);
         }
         Text("Status", actions).gameObject.SetActive(false);
         var equip = Image("EquipButton", actions).gameObject;
-        equip.AddComponent<Button>();
+        Click(equip, menu.OnEquipSkin);
         equip.SetActive(false);
         skinInfo.SetActive(false);
 
         // 7 perks tab, 8 perks page: 0 title, 1 four perks (0 frame with the icon, 1 description, 2 name)
-        Image("PerksTab", t).gameObject.AddComponent<Button>();
+        Click(Image("PerksTab", t).gameObject, () => menu.ChangeListOnCharacterInformationLayer(3));
         var perks = Ui("PerksPage", t);
         Text("Title", perks.transform, "perks");
         Transform list = Ui("Perks", perks.transform).transform;
@@ -441,6 +472,16 @@ static class MenuScene
     {
         var holder = Engine.NewPrefab(name);
         return ui ? Ui(name, holder.transform) : holder;
+    }
+
+    static void Click(GameObject go, UnityEngine.Events.UnityAction onClick)
+    {
+        global::Build.Click(go, onClick);
+    }
+
+    static void Trigger(GameObject go, EventTriggerType type, UnityEngine.Events.UnityAction call)
+    {
+        global::Build.Trigger(go, type, call);
     }
 
     static T Add<T>(string name, Transform parent = null) where T : Component

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityStandardAssets.CrossPlatformInput;
@@ -16,6 +17,8 @@ public static class Program
     const string Help = @"commands:
   tap Type.Method [args]          call a public method of the first active Type, as a button does
   tapon Object Type.Method [args] the same on the named object
+  click Object                    press a button as a finger does (Object: a name, or Parent/Child where a name repeats)
+  press Object / release Object   put a finger down on an object's EventTrigger / lift it
   show Type.member [Object]       print a field or property of the first Type (on the named object)
   wait N                          run N seconds of game time
   screen [filter]                 active texts, filled images, buttons, visible layers
@@ -87,6 +90,18 @@ public static class Program
                 break;
             case "tapon":
                 Tap(args[0], args[1], args.Skip(2).ToArray());
+                Engine.Frame();
+                break;
+            case "click":
+                Click(string.Join(" ", args));
+                Engine.Frame();
+                break;
+            case "press":
+                Press(string.Join(" ", args));
+                Engine.Frame();
+                break;
+            case "release":
+                Release(string.Join(" ", args));
                 Engine.Frame();
                 break;
             case "show":
@@ -180,14 +195,99 @@ public static class Program
         return found;
     }
 
-    static GameObject Find(string name)
+    // An object by its name, or by a path of names (Parent/Child) where a name repeats; with hidden,
+    // inactive objects too, after the shown ones.
+    static GameObject Find(string path, bool hidden = false)
     {
-        var found = UnityEngine.Object.FindObjectsOfType<Transform>().FirstOrDefault(t => t.gameObject.name == name);
+        var scene = UnityEngine.Object.FindObjectsOfType<Transform>().ToList();
+        if (hidden)
+        {
+            var seen = new HashSet<Transform>(scene);
+            for (int i = 0; i < scene.Count; i++)
+            {
+                foreach (Transform child in scene[i])
+                {
+                    if (seen.Add(child))
+                    {
+                        scene.Add(child);
+                    }
+                }
+            }
+        }
+        var found = scene.FirstOrDefault(t => ("/" + PathOf(t)).EndsWith("/" + path));
         if (found == null)
         {
-            throw new ArgumentException("no object " + name);
+            throw new ArgumentException("no object " + path);
         }
         return found.gameObject;
+    }
+
+    static string PathOf(Transform t)
+    {
+        return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+    }
+
+    // A finger on the screen: the pointer's raycast meets the object only when it is shown and no CanvasGroup
+    // above it lets the pointer through; the reason when it does not.
+    static GameObject Touch(string path, out string refusal)
+    {
+        var go = Find(path, true);
+        var group = PointerRaycast.LetThroughBy(go.transform);
+        refusal = !go.activeInHierarchy ? "it is not shown"
+            : group != null ? group.name + " lets presses through (blocksRaycasts off)"
+            : null;
+        return go;
+    }
+
+    static void Click(string path)
+    {
+        var go = Touch(path, out string refusal);
+        var button = go.GetComponent<Button>();
+        if (refusal == null)
+        {
+            refusal = button == null ? "it has no button"
+                : !button.isActiveAndEnabled ? "its button is off"
+                : !button.IsInteractable() ? "its button is not interactable"
+                : null;
+        }
+        if (refusal != null)
+        {
+            Console.WriteLine("refused: " + path + ": " + refusal);
+            return;
+        }
+        button.OnPointerClick(new PointerEventData());
+    }
+
+    // The finger lifts from the object it went down on, wherever that is by then.
+    static GameObject pressed;
+
+    static void Press(string path)
+    {
+        var go = Touch(path, out string refusal);
+        var trigger = go.GetComponent<EventTrigger>();
+        if (refusal == null && trigger == null)
+        {
+            refusal = "it has no event trigger";
+        }
+        if (refusal != null)
+        {
+            Console.WriteLine("refused: " + path + ": " + refusal);
+            return;
+        }
+        pressed = go;
+        trigger.OnPointerDown(new PointerEventData());
+    }
+
+    static void Release(string path)
+    {
+        var go = Find(path, true);
+        if (go != pressed)
+        {
+            Console.WriteLine("refused: " + path + ": it is not pressed");
+            return;
+        }
+        pressed = null;
+        go.GetComponent<EventTrigger>().OnPointerUp(new PointerEventData());
     }
 
     static void Tap(string objectName, string target, string[] args)

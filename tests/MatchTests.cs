@@ -175,13 +175,17 @@ public class MatchTests : Play
     public void MatchMenuSetsShotModeAndSensitivityAndQuitsToTheMenu()
     {
         HunterMatch(0);
-        Run("tap CanvasController.OnMainMenuButton", "tap CanvasController.OnChangeAttackType false");
+        Run("click MenuButton", "click ManualShot");
         Assert.True(Find("MenuLayer") != null && Find("Shot") != null);
         Assert.False(Me.autoShot);
         Assert.Equal(0, PlayerPrefs.GetInt("AutoShot", 1));
         Game.canvasController.sensetivitySlider.value = 1.5f;
-        Run("tap CanvasController.OnCancelQuit");
+        Run("click Back");
         Assert.Null(Find("MenuLayer"));
+        Run("press Shot");
+        Assert.True(Me.GetComponent<FP_Controller>().aim);
+        Run("release Shot");
+        Assert.False(Me.GetComponent<FP_Controller>().aim);
         Assert.Equal(1.5f, PlayerPrefs.GetFloat("Sens"));
         Assert.Equal(1.5f, Me.GetComponent<FP_CameraLook>().mySensSetting);
         Assert.Equal("150", Game.canvasController.sensetivityText.text);

@@ -49,13 +49,16 @@ public class MenuRulesTests : Play
         Layer(1);
         Assert.Equal("250", Text("Cost"));
         Assert.False(Find("UpgradeButton").GetComponent<Button>().interactable);
+        Run("click UpgradeButton", "click UpgradeButton");
+        Assert.Contains("refused: UpgradeButton: its button is not interactable", output.ToString());
+        Assert.Equal(new[] { 2, 100 }, new[] { Pref("Char_0Lvl"), Pref("Soft") });
         Run("tap MenuController.OnChangeCharacter 2");
         Assert.Equal(0.5f, Find("UpgradeButton").GetComponent<CanvasGroup>().alpha);
         Run("tap MenuController.OnChangeLayer 2", "wait 1");
         Assert.True(Find("UpgradeButton").GetComponent<Button>().interactable);
-        Run("tap MenuController.OnUpgradeLevelButton");
+        Run("click UpgradeButton");
         Assert.Equal(new[] { "+80", "+8%" }, new[] { Text("HpGain"), Text("DamageGain") });
-        Run("tap MenuController.OnUpgradeLevelButton");
+        Run("click UpgradeButton");
         Assert.Equal(new[] { "1080", "54-75", "0 / 60" }, new[] { Text("HpValue"), Text("DamageValue"), Text("ExpValue") });
         Assert.Equal(new[] { 2, 0, 0 }, new[] { Pref("Char_4Lvl"), Pref("Char_4CExp"), Pref("Soft") });
         Run("tap MenuController.OnStart", "wait 1");

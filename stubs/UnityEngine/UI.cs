@@ -19,6 +19,23 @@ namespace UnityEngine
         public bool interactable { get; set; } = true;
         public bool blocksRaycasts { get; set; } = true;
         public bool ignoreParentGroups { get; set; }
+
+        // The first enabled group at t or above it (up to one that ignores its parents) that matches; or null.
+        internal static CanvasGroup Above(Transform t, Func<CanvasGroup, bool> match)
+        {
+            for (; t != null; t = t.parent)
+            {
+                CanvasGroup g = t.GetComponent<CanvasGroup>();
+                if (g != null && g.enabled)
+                {
+                    if (match(g))
+                        return g;
+                    if (g.ignoreParentGroups)
+                        break;
+                }
+            }
+            return null;
+        }
     }
 
     public sealed class Canvas : Behaviour
@@ -105,6 +122,16 @@ namespace UnityEngine.EventSystems
 
     public abstract class UIBehaviour : MonoBehaviour
     {
+    }
+
+    // The event system's raycast: a pointer reaches an object unless a CanvasGroup above it (up to one that
+    // ignores its parents) has blocksRaycasts off and lets it through; that group, or null.
+    public static class PointerRaycast
+    {
+        public static CanvasGroup LetThroughBy(Transform t)
+        {
+            return CanvasGroup.Above(t, g => !g.blocksRaycasts);
+        }
     }
 
     // The event system calls OnPointerDown/Up/Click on a pointer event: the entries of that kind run.
@@ -209,20 +236,7 @@ namespace UnityEngine.UI
         // As Unity: interactable, and so are the CanvasGroups above it (up to one with ignoreParentGroups).
         public virtual bool IsInteractable()
         {
-            if (!interactable)
-                return false;
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                CanvasGroup g = t.GetComponent<CanvasGroup>();
-                if (g != null && g.enabled)
-                {
-                    if (!g.interactable)
-                        return false;
-                    if (g.ignoreParentGroups)
-                        break;
-                }
-            }
-            return true;
+            return interactable && CanvasGroup.Above(transform, g => !g.interactable) == null;
         }
     }
 
@@ -242,10 +256,10 @@ namespace UnityEngine.UI
             set { m_OnClick = value; }
         }
 
-        // A tap reaches onClick only on an active, enabled, interactable button.
+        // A tap reaches onClick only on an active, enabled, interactable button that the pointer's raycast meets.
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (isActiveAndEnabled && IsInteractable())
+            if (isActiveAndEnabled && IsInteractable() && PointerRaycast.LetThroughBy(transform) == null)
                 m_OnClick.Invoke();
         }
     }
