@@ -66,7 +66,7 @@ static class Characters
         root.tag = "Player";
         var body = root.AddComponent<CharacterController>();
         body.center = new Vector3(0f, 1f, 0f);
-        body.radius = 0.8f;   // AutoAim aims 0.7 beside a target's middle: wide enough to be hit still
+        body.radius = 0.45f;   // a grown man's width
         body.height = 2f;
         root.AddComponent<PhotonView>();
         root.AddComponent<PhotonTransformView>();
@@ -79,9 +79,10 @@ static class Characters
         root.AddComponent<FP_FootSteps>();
         root.AddComponent<FP_FastTurn>();
 
-        // Child 0: the camera (the local player's intro turns it round the player; remote copies and CageKill drop it).
+        // Child 0: the camera over the right shoulder, where AutoAim aims from (the local player's intro turns it
+        // round the player; remote copies and CageKill drop it).
         GameObject cam = Build.Obj("Camera", root.transform);
-        cam.transform.localPosition = new Vector3(0f, 1.6f, 0f);
+        cam.transform.localPosition = new Vector3(0.7f, 1.6f, 0f);
         cam.AddComponent<Camera>();
         cam.AddComponent<SleekRenderPostProcess>().settings = cameraSettings;
         cam.AddComponent<FXAA>();
@@ -113,7 +114,7 @@ static class Characters
         pc.damageCloud = damageCloud;
         pc.dirtImpact = dirtImpact;
         pc.bloodImpact = bloodImpact;
-        pc.phantom = phantom;
+        pc.phantom = monster ? phantom : PathPhantom(root.transform);
         pc.healFx = healFx;
         pc.shieldFx = shieldFx;
         pc.bodyFire = bodyFire;
@@ -307,11 +308,25 @@ static class Characters
         return go;
     }
 
-    // The monster's phantom: marks where a shot came from, and walks a hunter's path (ShowPath).
+    // The monster's phantom: the marker a hit leaves facing the shooter (GetDamage), gone after a moment.
     static GameObject Phantom()
     {
         GameObject go = Engine.NewPrefab("Phantom");
         go.AddComponent<PhantomController>().poof = Fx("PhantomPoof", 2f);
+        Skin("PhantomSkin", go.transform);
+        go.AddComponent<destroyMe>().deathtimer = 2f;
+        return go;
+    }
+
+    // A hunter's phantom, which ShowPath copies where the hunter stands (the copy gets its own destroyMe).
+    // Unseen under an inactive holder at the hunter's feet but active itself: ShowPath looks for the copy's skin
+    // (GetComponentInChildren skips inactive objects) before it activates the copy.
+    static GameObject PathPhantom(Transform root)
+    {
+        GameObject holder = Build.Obj("PhantomHolder", root);
+        holder.SetActive(false);
+        GameObject go = Build.Obj("Phantom", holder.transform);
+        go.AddComponent<PhantomController>().poof = phantom.GetComponent<PhantomController>().poof;
         Skin("PhantomSkin", go.transform);
         return go;
     }
@@ -325,6 +340,8 @@ static class Characters
         col.center = new Vector3(0f, 0.75f, 0f);
         col.height = 1.5f;
         var turret = go.AddComponent<TurrelController>();
+        turret.minDamage = 16f;   // JamesNet's level-1 range (MenuData); PutTurrel sets it for talents 0 and 1
+        turret.maxDamage = 24f;
         turret.mainPart = Build.Obj("Head", go.transform);
         turret.mainPart.AddComponent<Animator>();
         turret.mainPart.AddComponent<AnimationReffer>();

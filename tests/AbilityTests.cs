@@ -51,6 +51,17 @@ public class AbilityTests : Play
     }
 
     [Fact]
+    public void TalentTwoTurretShootsWithItsOwnDamage()
+    {
+        Save(("Char_1CurTalant", 2));
+        HunterMatch(1);
+        Run("walk Totem2", "face Butcher(Clone)", "event GetTurrel", "wait 0.2", "event ShowEnginerButtons",
+            "tap CanvasController.JamesNetUseTurrel true", "send Head Open", "wait 0.5", "send Head Attack");
+        Assert.InRange(1000.5f - Player(1001).currHp, 1.6f, 2.4f);
+        NoErrors();
+    }
+
+    [Fact]
     public void MonsterBlowsBreakAJamesNetTurret()
     {
         MonsterMatch(4);

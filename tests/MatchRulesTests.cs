@@ -24,15 +24,28 @@ public class MatchRulesTests : Play
     {
         HunterMatch(0);
         var monster = Player(1001);
-        Run("walk Butcher(Clone)", "face Butcher(Clone)", "event OnAttack");
+        Run("walk Butcher(Clone)", "face Butcher(Clone)", "wait 1", "event OnAttack");
         float hp = monster.currHp;
         Assert.InRange(1000.5f - hp, 2f, 2.8f);
         for (int i = 0; i < 5; i++)
         {
             Run("remote rpc 1 GetTotemDamage " + i + " 1000 3");
         }
-        Run("face Butcher(Clone)", "event OnAttack");
+        Run("face Butcher(Clone)", "wait 1", "event OnAttack");
         Assert.InRange(hp - monster.currHp, 20f, 28f);
+        NoErrors();
+    }
+
+    [Fact]
+    public void AutoAimedPelletsHitABarrelAndAHitsMarkerGoes()
+    {
+        HunterMatch(1);
+        Run("walk Barrel0", "face Barrel0", "wait 1", "event OnAttack");
+        Assert.Equal(5, output.ToString().Split("[rpc] 1 GetBarrelDamage(0, ").Length - 1);
+        Run("remote rpc 1001 GetDamage 5 3");
+        Assert.NotNull(Find("Phantom(Clone)"));
+        Run("wait 2.1");
+        Assert.Null(Find("Phantom(Clone)"));
         NoErrors();
     }
 
@@ -56,7 +69,8 @@ public class MatchRulesTests : Play
         Assert.Equal("Butcher perk 1", perks[1].avatar.sprite.name);
         Assert.Equal("20 sec", perks[1].timer.text);
         Run("wait 5.1");
-        Assert.Equal(4, Object.FindObjectsOfType<PhantomController>().Length);
+        Assert.Equal(new[] { 2001, 3001, 4001, 5001 }.Select(v => Player(v).transform.position),
+            Object.FindObjectsOfType<PhantomController>().Select(p => p.transform.position));
         Run("wait 5");
         Assert.NotNull(Find("PhantomPoof(Clone)"));
 
