@@ -110,15 +110,10 @@ static class MenuScene
 
         // the tabs that open layers 0, 1, 2 and 4
         var tabs = Ui("Tabs", ct).transform;
-        string[] tabNames = { "MainTab", "HuntersTab", "MonstersTab", null, "SettingsTab" };
-        for (int i = 0; i < tabNames.Length; i++)
-        {
-            int layer = i;
-            if (tabNames[i] != null)
-            {
-                Click(Image(tabNames[i], tabs).gameObject, () => menu.OnChangeLayer(layer));
-            }
-        }
+        Click(Image("MainTab", tabs).gameObject, () => menu.OnChangeLayer(0));
+        Click(Image("HuntersTab", tabs).gameObject, () => menu.OnChangeLayer(1));
+        Click(Image("MonstersTab", tabs).gameObject, () => menu.OnChangeLayer(2));
+        Click(Image("SettingsTab", tabs).gameObject, () => menu.OnChangeLayer(4));
 
         // main layer: the battle pass button with its bar and next prize
         var bpButton = Image("BattlepassButton", menu.layers[0].transform);
