@@ -175,6 +175,8 @@ public class MatchTests : Play
     public void MatchMenuSetsShotModeAndSensitivityAndQuitsToTheMenu()
     {
         HunterMatch(0);
+        Run("face Totem1", "wait 1");
+        Assert.True(Me.GetComponent<FP_Controller>().aim);
         Run("click MenuButton", "click ManualShot");
         Assert.True(Find("MenuLayer") != null && Find("Shot") != null);
         Assert.False(Me.autoShot);
@@ -182,6 +184,7 @@ public class MatchTests : Play
         Game.canvasController.sensetivitySlider.value = 1.5f;
         Run("click Back");
         Assert.Null(Find("MenuLayer"));
+        Assert.False(Me.GetComponent<FP_Controller>().aim);
         Run("press Shot");
         Assert.True(Me.GetComponent<FP_Controller>().aim);
         Run("release Shot");

@@ -31,9 +31,9 @@ public class MenuRulesTests : Play
         Run("tap MenuController.OnSkinButton 5");
         Assert.Equal("SafeOnly", Text("Status"));
 
-        Run("tap MenuController.OnChangeCharacter 2", "tap MenuController.ChangeListOnCharacterInformationLayer 2", "tap MenuController.OnSkinButton 8");
+        Run("tap MenuController.OnSkinButton 1", "tap MenuController.OnChangeCharacter 2", "tap MenuController.ChangeListOnCharacterInformationLayer 2", "tap MenuController.OnSkinButton 8");
         Assert.Equal("MoreMoney!", Text("Question"));
-        Assert.False(Buy("BuyHard").blocksRaycasts);
+        Assert.False(Buy("BuyHard").blocksRaycasts || Buy("BuySoft").gameObject.activeSelf);
         Run("tap MenuController.OnSkinButton 1");
         Assert.Equal("EquipItem?", Text("Question"));
         Run("tap MenuController.OnEquipSkin");
@@ -79,7 +79,7 @@ public class MenuRulesTests : Play
     [Fact]
     public void BattlePassClaimsApplyEachRewardTypeOfBothRows()
     {
-        Save(("CurrBP", 5000), ("BPSeason1", 1));
+        Save(("CurrBP", 5000), ("BPSeason1", 1), ("HPBox", 2));
         Layer(5);
         // Entries 0-8 hold every type in both rows; the safes (simple 2 and 7, gold 2 and 6) open below.
         foreach (int id in new[] { 0, 1, 3, 4, 5, 6, 8 })
@@ -101,6 +101,10 @@ public class MenuRulesTests : Play
         Run("tap MenuController.GetBPContent true 2");
         Assert.NotNull(Find("BigSafe(Clone)"));
         Assert.Equal(1, Pref("BPgetcontent_Gold_id 2"));
+        // opened to the end, the safe from the pass leaves the menu's own safes shown
+        Run("tap MenuController.OnOpenSimpleCaseButton", "wait 0.3", "tap MenuController.OnOpenSimpleCaseButton", "wait 0.3",
+            "tap MenuController.OnOpenSimpleCaseButton", "wait 1.5", "tap MenuController.OnOpenSimpleCaseButton", "wait 3", "click MainTab", "wait 1");
+        Assert.Equal("2", Text("SafeCount"));
         NoErrors();
     }
 

@@ -949,7 +949,7 @@ public class MenuController : MonoBehaviour, IUnityAdsListener
 			return;
 		if (!interfaceSource.isPlaying)
 			interfaceSource.PlayOneShot(interfaceAudioClips[0]);
-		characterInformationLayers[charInformationLayerId].transform.GetChild(6).gameObject.SetActive(false);
+		HideSkinInformationLayer();
 		ChangeListOnCharacterInformationLayer(0);
 		characters[currCharId].SetActive(false);
 		charactersButtons[currCharId].GetComponent<Image>().color = colors[1];
@@ -2032,6 +2032,7 @@ public class MenuController : MonoBehaviour, IUnityAdsListener
 			boxCanvasGroup.alpha = 0;
 			boxCanvasGroup.blocksRaycasts = false;
 			layers[5].blocksRaycasts = true;
+			UpdateHuntPointBoxes();
 		}
 		else if (layers[3].alpha != 1)
 		{
