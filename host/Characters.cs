@@ -194,6 +194,7 @@ static class Characters
             case PlayerController.Character.Hag:
                 GameObject grip = Engine.NewPrefab("DollGrip");
                 grip.AddComponent<Animator>();
+                grip.AddComponent<destroyMe>().deathtimer = 9.5f;   // as long as the held hunter's own DestroySprutDelay
                 pc.specialEffects = new[] { grip };   // 0: what holds a hunter (GetSprut)
                 GameObject curse = Fx("CurseMark", 0f);
                 GameObject dollFx = Fx("DollPierce", 2f);

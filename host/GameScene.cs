@@ -147,6 +147,7 @@ static class GameScene
             var controller = offer.AddComponent<OfferController>();
             controller.aimSphere = AimSphere(offer.transform, 2f);
             controller.fires = new[] { global::Build.Add<ParticleSystem>("Fire", offer.transform) };
+            controller.fires[0].Play();   // burns from the start, as a fire in the scene does
             controller.buff = offerBuff;
             controller.poof = offerPoof;
             level.offerings[i] = offer;

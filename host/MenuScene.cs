@@ -198,7 +198,7 @@ static class MenuScene
                 var slot = Ui(r + " " + i, row.transform);
                 if (r == "Costs")
                 {
-                    Text("Label", slot.transform).gameObject.AddComponent<CanvasGroup>();
+                    Text("Label", slot.transform).gameObject.AddComponent<CanvasGroup>().alpha = 0.5f;   // dim until reached (OpenPage)
                 }
             }
             if (r == "Gold")

@@ -379,7 +379,7 @@ public static class Program
     {
         foreach (var group in UnityEngine.Object.FindObjectsOfType<CanvasGroup>())
         {
-            if (group.gameObject.activeInHierarchy && group.alpha > 0 && group.name.Contains(filter))
+            if (group.gameObject.activeInHierarchy && Visible(group.transform) && group.name.Contains(filter))
             {
                 Console.WriteLine("[layer] " + group.name + " alpha " + group.alpha.ToString("0.##", CultureInfo.InvariantCulture));
             }

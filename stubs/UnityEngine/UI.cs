@@ -226,7 +226,8 @@ namespace UnityEngine.UI
 
         public Type type { get; set; }
         public Sprite sprite { get; set; }
-        public float fillAmount { get; set; } = 1f;
+        float fill = 1f;
+        public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
     }
 
     public abstract class Selectable : UIBehaviour
