@@ -102,8 +102,8 @@ public class MenuRulesTests : Play
         Assert.NotNull(Find("BigSafe(Clone)"));
         Assert.Equal(1, Pref("BPgetcontent_Gold_id 2"));
         // opened to the end, the safe from the pass leaves the menu's own safes shown
-        Run("tap MenuController.OnOpenSimpleCaseButton", "wait 0.3", "tap MenuController.OnOpenSimpleCaseButton", "wait 0.3",
-            "tap MenuController.OnOpenSimpleCaseButton", "wait 1.5", "tap MenuController.OnOpenSimpleCaseButton", "wait 3", "click MainTab", "wait 1");
+        OpenShownSafe();
+        Run("click MainTab", "wait 1");
         Assert.Equal("2", Text("SafeCount"));
         NoErrors();
     }
@@ -139,6 +139,12 @@ public class MenuRulesTests : Play
     string[] OpenSafe(bool big)
     {
         Run("tap MenuController.GetCaseEnvironment " + big.ToString().ToLower());
+        return OpenShownSafe();
+    }
+
+    // The safe on screen opened step by step to its end; the loot it showed.
+    string[] OpenShownSafe()
+    {
         for (int i = 0; i < 3; i++)
         {
             Run("tap MenuController.OnOpenSimpleCaseButton", "wait 0.3");
