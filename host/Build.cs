@@ -55,13 +55,21 @@ static class Build
         {
             go.AddComponent<Image>();
         }
-        var button = go.GetComponent<Button>() ?? go.AddComponent<Button>();
+        var button = go.GetComponent<Button>();
+        if (button == null)
+        {
+            button = go.AddComponent<Button>();
+        }
         button.onClick.AddListener(onClick);
     }
 
     public static void Trigger(GameObject go, EventTriggerType type, UnityAction call)
     {
-        var trigger = go.GetComponent<EventTrigger>() ?? go.AddComponent<EventTrigger>();
+        var trigger = go.GetComponent<EventTrigger>();
+        if (trigger == null)
+        {
+            trigger = go.AddComponent<EventTrigger>();
+        }
         var entry = new EventTrigger.Entry { eventID = type };
         entry.callback.AddListener(data => call());
         trigger.triggers.Add(entry);

@@ -35,7 +35,7 @@ public class AbilityTests : Play
         Save(("Char_0CurTalant", 1));
         HunterMatch(0);
         Run("tap CanvasController.OnUseAbility");
-        Assert.Equal(new[] { 29.5f, 37.5f }, new[] { Me.minDamage, Me.maxDamage });
+        Assert.Equal(new[] { 26f, 34f }, new[] { Me.minDamage, Me.maxDamage });
         Run("wait 5.1");
         Assert.Equal(new[] { 20f, 28f }, new[] { Me.minDamage, Me.maxDamage });
         NoErrors();
@@ -117,7 +117,7 @@ public class AbilityTests : Play
         Run("tap CanvasController.OnUseAbility");
         Assert.False(Me.GetComponent<FP_Controller>().canControl);
         Run("event ActivateHands");
-        Assert.Equal(min + (max + min / 2f) * 0.5f, Me.minDamage);
+        Assert.Equal(min + (max + min) / 2f * 0.5f, Me.minDamage);
         Assert.Equal(0.5f, Me.getDmgMultiplicator);
         Assert.Equal(5.6f, Me.GetComponent<FP_Controller>().walkSpeed, 3);
         Assert.True(Me.mainWeapon[0].impact.GetComponent<ParticleSystem>().isPlaying);

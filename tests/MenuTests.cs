@@ -246,6 +246,8 @@ public class MenuTests : Play
     [Fact]
     public void PlaySearchesJoinsCancelsAndAMonstersFullRoomLoadsTheMatch()
     {
+        Run("click StartButton", "wait 0.3", "click CancelButton", "wait 2");
+        Assert.DoesNotContain("OnPhotonRandomJoinFailed", output.ToString());
         Run("wait 1", "tap MenuController.OnStart", "wait 1");
         Assert.Equal("room search...", Text("WaitingText"));
         Assert.True(Shown("CancelButton"));

@@ -73,7 +73,7 @@ public class OfferController : MonoBehaviour
         if (hp <= 0)
             return;
 
-        int i = 0;
+        int i = -1;
         GameController gameController = GetComponentInParent<LevelController>().gameController;
 
         for(int j = 0; j < gameController.hunterPlayers.Count; j++)
@@ -92,14 +92,14 @@ public class OfferController : MonoBehaviour
         if(hp <= 0)
         {
             DeactivateOffer();
-            if(gameController.hunterPlayers[i].curseLevel > 0 && gameController.monsterPlayer.abilityType == 2)
+            if(i >= 0 && gameController.hunterPlayers[i].curseLevel > 0 && gameController.monsterPlayer.abilityType == 2)
                 gameController.hunterPlayers[i].HagCurseDisable();
 
             if (gameController.myPlayer.monster)
             {
                 if(gameController.myPlayer.characterType == PlayerController.Character.Hag)
                 {
-                    if(gameController.countOfTotems < 3)
+                    if(i >= 0 && gameController.countOfTotems < 3)
                         gameController.hunterPlayers[i].OnShowWallVision();
                 }
             }

@@ -71,6 +71,8 @@ public class MenuController : MonoBehaviour, IUnityAdsListener
 	#region Private properties
 	bool adsCan;
 	bool changerProcess;
+	IEnumerator waitConnect;
+	IEnumerator darkTheme;
 	private int currLayer;
 	private int currCharId;
 	private int currCharacterInformationPage;
@@ -867,7 +869,7 @@ public class MenuController : MonoBehaviour, IUnityAdsListener
 
 	public void OnChangeLayer(int id)
 	{
-		if (currLayer == id)
+		if (currLayer == id || changerProcess)
 			return;
 		if (currCharacterInformationPage > 0)
 			ChangeListOnCharacterInformationLayer(0);
@@ -1882,7 +1884,7 @@ public class MenuController : MonoBehaviour, IUnityAdsListener
 		interfaceSource.PlayOneShot(interfaceAudioClips[0]);
 		StartCoroutine(ChangerWithoutOff(GetComponent<CanvasGroup>(), null));
 		StartCoroutine(ChangerWithoutOff(null, boxCanvasGroup));
-		StartCoroutine(DarkTheme());
+		StartCoroutine(darkTheme = DarkTheme());
 
 		if (big)
 		{
@@ -2018,7 +2020,7 @@ public class MenuController : MonoBehaviour, IUnityAdsListener
 		if (layers[5].alpha == 1)
 			layers[5].blocksRaycasts = false;
 		StartCoroutine(WhiteVignette());
-		StopCoroutine(DarkTheme());
+		StopCoroutine(darkTheme);
 		float _a = cameraSettings.colorize.a;
 		while (_a > 0)
 		{
@@ -2168,6 +2170,7 @@ public class MenuController : MonoBehaviour, IUnityAdsListener
 	public void OnCancelStart()
 	{
 		interfaceSource.PlayOneShot(interfaceAudioClips[0]);
+		StopCoroutine(waitConnect);
 		PhotonNetwork.Disconnect();
 		StartCoroutine(ChangerWithoutOff(null, GetComponent<CanvasGroup>()));
 		StartCoroutine(ChangerWithoutOff(null, boxCanvasGroup));
@@ -2182,7 +2185,7 @@ public class MenuController : MonoBehaviour, IUnityAdsListener
 		StartCoroutine(ChangerWithoutOff(boxCanvasGroup, null));
 		StartCoroutine(ChangerWithoutOff(null, waitingCanvas));
 
-		StartCoroutine(WaitConnect());
+		StartCoroutine(waitConnect = WaitConnect());
 	}
 
 	IEnumerator WaitConnect()
@@ -2243,7 +2246,6 @@ public class MenuController : MonoBehaviour, IUnityAdsListener
 	}
 	IEnumerator ChangerWithoutOff(CanvasGroup hide, CanvasGroup show)
 	{
-		changerProcess = true;
 		if (hide)
 		{
 			hide.blocksRaycasts = false;
@@ -2263,7 +2265,6 @@ public class MenuController : MonoBehaviour, IUnityAdsListener
 			}
 			show.blocksRaycasts = true;
 		}
-		changerProcess = false;
 	}
 
 	private void OnMasterClientSwitched(PhotonPlayer newMasterClient)
@@ -2274,7 +2275,7 @@ public class MenuController : MonoBehaviour, IUnityAdsListener
 		cancelStartButton.SetActive(true);
 		waitingText.text = "room search...";
 
-		StartCoroutine(WaitConnect());
+		StartCoroutine(waitConnect = WaitConnect());
 	}
 
 	void OnPhotonPlayerConnected(PhotonPlayer newPlayer)

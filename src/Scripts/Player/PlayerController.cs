@@ -1542,7 +1542,7 @@ public class PlayerController : Photon.MonoBehaviour
                 {
                     case 1:
                     {
-                        float adder = (maxDamage + minDamage / 2) * 0.25f;
+                        float adder = (maxDamage + minDamage) / 2 * 0.25f;
                         minDamage += adder;
                         maxDamage += adder;
                         var effectRotation = mainWeapon[mainWeaponSkinId].flarePos.rotation;
@@ -1865,7 +1865,7 @@ public class PlayerController : Photon.MonoBehaviour
 
     IEnumerator NormalizeFog()
     {
-        var dmgAdder = (maxDamage + minDamage / 2) * 0.2f;
+        var dmgAdder = (maxDamage + minDamage) / 2 * 0.2f;
         var getDmg = 0.15f;
         if (monster)
         {
@@ -1901,16 +1901,16 @@ public class PlayerController : Photon.MonoBehaviour
 
     IEnumerator HandsOff()
     {
-        float dmgAdder = (maxDamage + minDamage / 2) * 0.5f;
+        float dmgAdder = (maxDamage + minDamage) / 2 * 0.5f;
         float getDmg = 0.5f;
         switch (abilityType)
         {
             case 1:
-                dmgAdder = (maxDamage + minDamage / 2) * 0.25f;
+                dmgAdder = (maxDamage + minDamage) / 2 * 0.25f;
                 getDmg = 1f;
                 break;
             case 2:
-                dmgAdder = (maxDamage + minDamage / 2) * 1f;
+                dmgAdder = (maxDamage + minDamage) / 2 * 1f;
                 getDmg = 0.25f;
                 break;
         }

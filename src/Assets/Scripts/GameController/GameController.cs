@@ -97,7 +97,7 @@ public class GameController : Photon.MonoBehaviour {
  
         for (int checkPass = 0; checkPass < Length; checkPass++)
         {
-            pos = random.Next(0, valid.Length - 1);
+            pos = random.Next(0, valid.Length);
             password.Append(valid[pos]);
         }
         return password.ToString();
@@ -466,6 +466,8 @@ public class GameController : Photon.MonoBehaviour {
             yield return new WaitForSeconds(0.025f);
             
             finalResultExp--;
+            if (_nextExp == 0)
+                continue;
                 
             characterPointsLayer.transform.GetChild(5).GetComponent<Text>().text = 
                 (_currExp - finalResultExp) + " / " + _nextExp;
@@ -724,6 +726,7 @@ public class GameController : Photon.MonoBehaviour {
                                 }
 
                                 totemTutorial = true;
+                                break;
                             }
                         }
                     }
@@ -762,6 +765,7 @@ public class GameController : Photon.MonoBehaviour {
                                 }
 
                                 barrelTutorial = true;
+                                break;
                             }
                         }
                     }
@@ -798,6 +802,7 @@ public class GameController : Photon.MonoBehaviour {
                             }
 
                             offeringTutorial = true;
+                            break;
                         }
                     }
                 }
@@ -833,6 +838,7 @@ public class GameController : Photon.MonoBehaviour {
                             }
 
                             cageTutorial = true;
+                            break;
                         }
                     }
                 }
@@ -847,7 +853,7 @@ public class GameController : Photon.MonoBehaviour {
             {
                 for (int i = 0; i < hunterPlayers.Count; i++)
                 {
-                    if (hunterPlayers[i].gameObject != null)
+                    if (hunterPlayers[i] != null)
                     {
                         if (Vector3.Distance(myPlayer.transform.position, hunterPlayers[i].transform.position) < 10)
                         {
@@ -865,6 +871,7 @@ public class GameController : Photon.MonoBehaviour {
 
 
                                 enemyTutorial = true;
+                                break;
                             }
                         }
                     }
