@@ -617,16 +617,16 @@ public class MenuController : MonoBehaviour, IUnityAdsListener
 					break;
 				case BattlepassContentPart.Type.Soft:
 					lootView.transform.GetChild(1).GetChild(2).GetComponent<Text>().text = "+ " + battlepassContent[id].goldContentContainer[0].value;
-					int i = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Soft") + battlepassContent[id].goldContentContainer[0].value;
-					CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Soft", i);
-					softCount = i;
+					int _soft = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Soft") + battlepassContent[id].goldContentContainer[0].value;
+					CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Soft", _soft);
+					softCount = _soft;
 					interfaceSource.PlayOneShot(interfaceAudioClips[1]);
 					break;
 				case BattlepassContentPart.Type.Hard:
 					lootView.transform.GetChild(1).GetChild(2).GetComponent<Text>().text = "+ " + battlepassContent[id].goldContentContainer[0].value;
-					int i2 = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Hard") + battlepassContent[id].goldContentContainer[0].value;
-					CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Hard", i2);
-					hardCount = i2;
+					int _hard = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Hard") + battlepassContent[id].goldContentContainer[0].value;
+					CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Hard", _hard);
+					hardCount = _hard;
 					interfaceSource.PlayOneShot(interfaceAudioClips[1]);
 					break;
 				case BattlepassContentPart.Type.Skin:
@@ -715,16 +715,16 @@ public class MenuController : MonoBehaviour, IUnityAdsListener
 					break;
 				case BattlepassContentPart.Type.Soft:
 					lootView.transform.GetChild(1).GetChild(2).GetComponent<Text>().text = "+ " + battlepassContent[id].simpleContentContainer[0].value;
-					int i = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Soft") + battlepassContent[id].simpleContentContainer[0].value;
-					CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Soft", i);
-					softCount = i;
+					int _soft = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Soft") + battlepassContent[id].simpleContentContainer[0].value;
+					CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Soft", _soft);
+					softCount = _soft;
 					interfaceSource.PlayOneShot(interfaceAudioClips[1]);
 					break;
 				case BattlepassContentPart.Type.Hard:
 					lootView.transform.GetChild(1).GetChild(2).GetComponent<Text>().text = "+ " + battlepassContent[id].simpleContentContainer[0].value;
-					int i2 = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Hard") + battlepassContent[id].simpleContentContainer[0].value;
-					CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Hard", i2);
-					hardCount = i2;
+					int _hard = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Hard") + battlepassContent[id].simpleContentContainer[0].value;
+					CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Hard", _hard);
+					hardCount = _hard;
 					interfaceSource.PlayOneShot(interfaceAudioClips[1]);
 					break;
 				case BattlepassContentPart.Type.Skin:
@@ -1029,9 +1029,9 @@ public class MenuController : MonoBehaviour, IUnityAdsListener
 		{
 			CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Char_" + currCharId + "Lvl", charactersSettings[currCharId].level + 1);
 			CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Char_" + currCharId + "CExp", CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Char_" + currCharId + "CExp") - expCap[charactersSettings[currCharId].level]);
-			int i = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Soft") - levelCosts[charactersSettings[currCharId].level];
-			CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Soft", i);
-			softCount = i;
+			int _soft = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Soft") - levelCosts[charactersSettings[currCharId].level];
+			CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Soft", _soft);
+			softCount = _soft;
 
 			UpdateCharacterSettings(currCharId);
 			OnUpdateCharacterInformationLayer();
@@ -1620,15 +1620,15 @@ public class MenuController : MonoBehaviour, IUnityAdsListener
 	{
 		if (hard)
 		{
-			int i = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Hard") - _cs.hardCost;
-			CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Hard", i);
-			hardCount = i;
+			int _hard = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Hard") - _cs.hardCost;
+			CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Hard", _hard);
+			hardCount = _hard;
 		}
 		else
 		{
-			int i = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Soft") - _cs.softCost;
-			CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Soft", i);
-			softCount = i;
+			int _soft = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Soft") - _cs.softCost;
+			CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Soft", _soft);
+			softCount = _soft;
 		}
 
 		switch (currSkinType)
@@ -1672,31 +1672,31 @@ public class MenuController : MonoBehaviour, IUnityAdsListener
 
 	public void GetActiveHuntPoints()
 	{
-		int _boof = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("HuntPoints");
+		int _huntPoints = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("HuntPoints");
 
-		if (_boof <= 0)
+		if (_huntPoints <= 0)
 			return;
 
-		hpReward.ActivateReward(_boof);
+		hpReward.ActivateReward(_huntPoints);
 
-		huntPointInstValue = _boof;
+		huntPointInstValue = _huntPoints;
 		GameObject _inst = Instantiate(hunterPointsText, hunterPointsOnStartButtonIcon.position, hunterPointsText.transform.rotation, hunterPointsParent);
-		_inst.GetComponent<Text>().text = "+" + _boof;
+		_inst.GetComponent<Text>().text = "+" + _huntPoints;
 		CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("HuntPoints", 0);
 		int i = 0;
-		while (_boof > 0)
+		while (_huntPoints > 0)
 		{
 			huntPointInst.Add(Instantiate(hunterPointsPrefab, hunterPointsOnStartButtonIcon.position, hunterPointsPrefab.transform.rotation, hunterPointsParent));
-			if (_boof > 5)
+			if (_huntPoints > 5)
 			{
 				huntPointInst[i].GetComponent<HuntPointsController>().value = 5;
-				_boof -= 5;
+				_huntPoints -= 5;
 			}
 			else
 			{
-				huntPointInst[i].GetComponent<HuntPointsController>().value = _boof;
+				huntPointInst[i].GetComponent<HuntPointsController>().value = _huntPoints;
 				huntPointInst[i].GetComponent<HuntPointsController>().lastId = i;
-				_boof = 0;
+				_huntPoints = 0;
 			}
 			huntPointInst[i].GetComponent<HuntPointsController>().id = i;
 			i++;
@@ -1911,16 +1911,16 @@ public class MenuController : MonoBehaviour, IUnityAdsListener
 				case Loot.Type.Soft:
 					lootView.transform.GetChild(i).GetChild(0).GetComponent<Text>().text = "Silver";
 					lootView.transform.GetChild(i).GetChild(2).GetComponent<Text>().text = "+" + currSafeLoot[i].value;
-					int _boof = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Soft") + currSafeLoot[i].value;
-					CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Soft", _boof);
-					softCount = _boof;
+					int _soft = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Soft") + currSafeLoot[i].value;
+					CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Soft", _soft);
+					softCount = _soft;
 					break;
 				case Loot.Type.Hard:
 					lootView.transform.GetChild(i).GetChild(0).GetComponent<Text>().text = "Gold";
 					lootView.transform.GetChild(i).GetChild(2).GetComponent<Text>().text = "+" + currSafeLoot[i].value;
-					int _boof2 = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Hard") + currSafeLoot[i].value;
-					CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Hard", _boof2);
-					hardCount = _boof2;
+					int _hard = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Hard") + currSafeLoot[i].value;
+					CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Hard", _hard);
+					hardCount = _hard;
 					break;
 				case Loot.Type.CharacterExp:
 					lootView.transform.GetChild(i).GetChild(0).GetComponent<Text>().text = charactersSettings[currSafeLoot[i].forCharacterId].characterName + " Power";
