@@ -756,8 +756,8 @@ public class PlayerController : Photon.MonoBehaviour
                                     photonView.RPC("GetTrace", PhotonTargets.All, hitFlare.point, false);
                                     hitFlare.collider.GetComponent<PhotonView>().RPC("GetDamage", PhotonTargets.All,
                                         damage, photonView.owner.ID);
-                                    var xx = Instantiate(damageCloud, gameController.canvasController.transform, false);
-                                    xx.GetComponent<DamageCloudController>().GetSettings(damage, hitFlare.point, GetComponentInChildren<Camera>(), 0);
+                                    var cloud = Instantiate(damageCloud, gameController.canvasController.transform, false);
+                                    cloud.GetComponent<DamageCloudController>().GetSettings(damage, hitFlare.point, GetComponentInChildren<Camera>(), 0);
                                     AddAbilityPoints(5);
                                 }
                                 else
@@ -771,16 +771,16 @@ public class PlayerController : Photon.MonoBehaviour
                             if (hitFlare.collider.CompareTag("Test"))
                             {
                                 photonView.RPC("GetTrace", PhotonTargets.All, hitFlare.point, false);
-                                var xx = Instantiate(damageCloud, gameController.canvasController.transform, false);
-                                xx.GetComponent<DamageCloudController>().GetSettings(damage, hitFlare.point, GetComponentInChildren<Camera>(), 1);
+                                var cloud = Instantiate(damageCloud, gameController.canvasController.transform, false);
+                                cloud.GetComponent<DamageCloudController>().GetSettings(damage, hitFlare.point, GetComponentInChildren<Camera>(), 1);
                                 AddAbilityPoints(5);
                             }
                             else
                             {
                                 if (hitFlare.collider.CompareTag("MonsterTarget"))
                                 {
-                                    var xx = Instantiate(damageCloud, gameController.canvasController.transform, false);
-                                    xx.GetComponent<DamageCloudController>()
+                                    var cloud = Instantiate(damageCloud, gameController.canvasController.transform, false);
+                                    cloud.GetComponent<DamageCloudController>()
                                         .GetSettings(damage, hitFlare.collider.bounds.center, GetComponentInChildren<Camera>(), 1);
                                     AddAbilityPoints(5);
                                     if (hitFlare.collider.GetComponent<TurrelController>())
@@ -826,8 +826,8 @@ public class PlayerController : Photon.MonoBehaviour
                                 .getDmgMultiplicator);
                             damage *= (attackMultiplicator);
                            
-                            var xx = Instantiate(damageCloud, gameController.canvasController.transform, false);
-                            xx.GetComponent<DamageCloudController>()
+                            var cloud = Instantiate(damageCloud, gameController.canvasController.transform, false);
+                            cloud.GetComponent<DamageCloudController>()
                                 .GetSettings(damage, col.bounds.center, GetComponentInChildren<Camera>(), 0);
                             col.GetComponent<PhotonView>().RPC("GetDamage", PhotonTargets.All,
                                 damage, photonView.owner.ID);
@@ -839,8 +839,8 @@ public class PlayerController : Photon.MonoBehaviour
                     {
                         if (col.CompareTag("Test"))
                         {
-                            var xx = Instantiate(damageCloud, gameController.canvasController.transform, false);
-                            xx.GetComponent<DamageCloudController>()
+                            var cloud = Instantiate(damageCloud, gameController.canvasController.transform, false);
+                            cloud.GetComponent<DamageCloudController>()
                                 .GetSettings(damage, col.bounds.center, GetComponentInChildren<Camera>(), 1);
                             AddAbilityPoints(5);
                             break;
@@ -849,8 +849,8 @@ public class PlayerController : Photon.MonoBehaviour
                         {
                             if (col.CompareTag("MonsterTarget"))
                             {
-                                var xx = Instantiate(damageCloud, gameController.canvasController.transform, false);
-                                xx.GetComponent<DamageCloudController>()
+                                var cloud = Instantiate(damageCloud, gameController.canvasController.transform, false);
+                                cloud.GetComponent<DamageCloudController>()
                                     .GetSettings(damage, col.bounds.center, GetComponentInChildren<Camera>(), 1);
                                 AddAbilityPoints(5);
                                 if (col.GetComponent<TurrelController>())
@@ -916,8 +916,8 @@ public class PlayerController : Photon.MonoBehaviour
                                         
                                         hitFlare.collider.GetComponent<PhotonView>().RPC("GetDamage", PhotonTargets.All,
                                             damage, photonView.owner.ID);
-                                        var xx = Instantiate(damageCloud, gameController.canvasController.transform, false);
-                                        xx.GetComponent<DamageCloudController>().GetSettings(damage, hitFlare.point, GetComponentInChildren<Camera>(), 0);
+                                        var cloud = Instantiate(damageCloud, gameController.canvasController.transform, false);
+                                        cloud.GetComponent<DamageCloudController>().GetSettings(damage, hitFlare.point, GetComponentInChildren<Camera>(), 0);
                                         AddAbilityPoints(0.2f);
                                     }
                                     else
@@ -931,8 +931,8 @@ public class PlayerController : Photon.MonoBehaviour
                                 if (hitFlare.collider.CompareTag("Test"))
                                 {
                                     photonView.RPC("GetTrace", PhotonTargets.All, hitFlare.point, true);
-                                    var xx = Instantiate(damageCloud, gameController.canvasController.transform, false);
-                                    xx.GetComponent<DamageCloudController>().GetSettings(damage, hitFlare.point, GetComponentInChildren<Camera>(), 1);
+                                    var cloud = Instantiate(damageCloud, gameController.canvasController.transform, false);
+                                    cloud.GetComponent<DamageCloudController>().GetSettings(damage, hitFlare.point, GetComponentInChildren<Camera>(), 1);
                                     AddAbilityPoints(0.2f);
                                 }
                                 else
@@ -940,8 +940,8 @@ public class PlayerController : Photon.MonoBehaviour
                                     if (hitFlare.collider.CompareTag("Totem"))
                                     {
                                         photonView.RPC("GetTrace", PhotonTargets.All, hitFlare.point, true);
-                                        var xx = Instantiate(damageCloud, gameController.canvasController.transform, false);
-                                        xx.GetComponent<DamageCloudController>().GetSettings(damage, hitFlare.point, GetComponentInChildren<Camera>(), 1);
+                                        var cloud = Instantiate(damageCloud, gameController.canvasController.transform, false);
+                                        cloud.GetComponent<DamageCloudController>().GetSettings(damage, hitFlare.point, GetComponentInChildren<Camera>(), 1);
                                         AddAbilityPoints(0.2f);
                                         gameController.photonView.RPC("GetTotemDamage", 
                                             PhotonTargets.All, hitFlare.collider.GetComponent<TotemController>().totemId, damage, photonView.ownerId);
@@ -951,8 +951,8 @@ public class PlayerController : Photon.MonoBehaviour
                                         photonView.RPC("GetTrace", PhotonTargets.All, hitFlare.point, true);
                                         if (hitFlare.collider.GetComponentInParent<OfferController>().hp > 0)
                                         {
-                                            var xx = Instantiate(damageCloud, gameController.canvasController.transform, false);
-                                            xx.GetComponent<DamageCloudController>()
+                                            var cloud = Instantiate(damageCloud, gameController.canvasController.transform, false);
+                                            cloud.GetComponent<DamageCloudController>()
                                                 .GetSettings(damage, hitFlare.point, GetComponentInChildren<Camera>(), 1);
                                             AddAbilityPoints(0.2f);
                                             gameController.photonView.RPC("GetOfferingDamage", 
@@ -963,8 +963,8 @@ public class PlayerController : Photon.MonoBehaviour
                                     else if (hitFlare.collider.CompareTag("Cage"))
                                     {
                                         photonView.RPC("GetTrace", PhotonTargets.All, hitFlare.point, true);
-                                        var xx = Instantiate(damageCloud, gameController.canvasController.transform, false);
-                                        xx.GetComponent<DamageCloudController>().GetSettings(damage, hitFlare.point, GetComponentInChildren<Camera>(), 3);
+                                        var cloud = Instantiate(damageCloud, gameController.canvasController.transform, false);
+                                        cloud.GetComponent<DamageCloudController>().GetSettings(damage, hitFlare.point, GetComponentInChildren<Camera>(), 3);
                                         AddAbilityPoints(2f);
                                         gameController.photonView.RPC("GetCageDamage",
                                                 PhotonTargets.All, damage, hitFlare.collider.GetComponent<CageController>().cageCode, photonView.ownerId);
@@ -972,8 +972,8 @@ public class PlayerController : Photon.MonoBehaviour
                                     else if (hitFlare.collider.CompareTag("Barrel"))
                                     {
                                         photonView.RPC("GetTrace", PhotonTargets.All, hitFlare.point, true);
-                                        var xx = Instantiate(damageCloud, gameController.canvasController.transform, false);
-                                        xx.GetComponent<DamageCloudController>().GetSettings(damage, hitFlare.point, GetComponentInChildren<Camera>(), 3);
+                                        var cloud = Instantiate(damageCloud, gameController.canvasController.transform, false);
+                                        cloud.GetComponent<DamageCloudController>().GetSettings(damage, hitFlare.point, GetComponentInChildren<Camera>(), 3);
                                         gameController.photonView.RPC("GetBarrelDamage",
                                             PhotonTargets.All, hitFlare.collider.GetComponentInParent<BarrelController>().barrelId,
                                             damage);
@@ -1019,8 +1019,8 @@ public class PlayerController : Photon.MonoBehaviour
                             damage *= (col.GetComponent<PlayerController>()
                                 .getDmgMultiplicator);
                             damage *= (attackMultiplicator);
-                            var xx = Instantiate(damageCloud, gameController.canvasController.transform, false);
-                            xx.GetComponent<DamageCloudController>()
+                            var cloud = Instantiate(damageCloud, gameController.canvasController.transform, false);
+                            cloud.GetComponent<DamageCloudController>()
                                 .GetSettings(damage, col.bounds.center, GetComponentInChildren<Camera>(), 0);
                             col.GetComponent<PhotonView>().RPC("GetDamage", PhotonTargets.All,
                                 damage, photonView.owner.ID);
@@ -1033,8 +1033,8 @@ public class PlayerController : Photon.MonoBehaviour
                     {
                         if (col.CompareTag("Test"))
                         {
-                            var xx = Instantiate(damageCloud, gameController.canvasController.transform, false);
-                            xx.GetComponent<DamageCloudController>()
+                            var cloud = Instantiate(damageCloud, gameController.canvasController.transform, false);
+                            cloud.GetComponent<DamageCloudController>()
                                 .GetSettings(damage, col.bounds.center, GetComponentInChildren<Camera>(), 1);
                             AddAbilityPoints(0.2f);
                             break;
@@ -1043,8 +1043,8 @@ public class PlayerController : Photon.MonoBehaviour
                         {
                             if (col.CompareTag("Totem"))
                             {
-                                var xx = Instantiate(damageCloud, gameController.canvasController.transform, false);
-                                xx.GetComponent<DamageCloudController>()
+                                var cloud = Instantiate(damageCloud, gameController.canvasController.transform, false);
+                                cloud.GetComponent<DamageCloudController>()
                                     .GetSettings(damage, col.bounds.center, GetComponentInChildren<Camera>(), 1);
                                 AddAbilityPoints(0.2f);
                                 gameController.photonView.RPC("GetTotemDamage", 
@@ -1058,8 +1058,8 @@ public class PlayerController : Photon.MonoBehaviour
                                 {
                                     if (col.GetComponentInParent<OfferController>().hp > 0)
                                     {
-                                        var xx = Instantiate(damageCloud, gameController.canvasController.transform, false);
-                                        xx.GetComponent<DamageCloudController>()
+                                        var cloud = Instantiate(damageCloud, gameController.canvasController.transform, false);
+                                        cloud.GetComponent<DamageCloudController>()
                                             .GetSettings(damage, col.bounds.center, GetComponentInChildren<Camera>(), 1);
                                         AddAbilityPoints(0.2f);
                                         gameController.photonView.RPC("GetOfferingDamage", 
@@ -1072,8 +1072,8 @@ public class PlayerController : Photon.MonoBehaviour
                                 {
                                     if (col.CompareTag("Cage"))
                                     {
-                                        var xx = Instantiate(damageCloud, gameController.canvasController.transform, false);
-                                        xx.GetComponent<DamageCloudController>()
+                                        var cloud = Instantiate(damageCloud, gameController.canvasController.transform, false);
+                                        cloud.GetComponent<DamageCloudController>()
                                             .GetSettings(damage, col.bounds.center, GetComponentInChildren<Camera>(), 3);
                                         AddAbilityPoints(2f);
                                         gameController.photonView.RPC("GetCageDamage",
@@ -1084,8 +1084,8 @@ public class PlayerController : Photon.MonoBehaviour
                                     {
                                         if (col.CompareTag("Barrel"))
                                         {
-                                            var xx = Instantiate(damageCloud, gameController.canvasController.transform, false);
-                                            xx.GetComponent<DamageCloudController>()
+                                            var cloud = Instantiate(damageCloud, gameController.canvasController.transform, false);
+                                            cloud.GetComponent<DamageCloudController>()
                                                 .GetSettings(damage, col.bounds.center, GetComponentInChildren<Camera>(), 1);
                                             gameController.photonView.RPC("GetBarrelDamage",
                                                 PhotonTargets.All, col.GetComponentInParent<BarrelController>().barrelId,
@@ -2123,8 +2123,8 @@ public class PlayerController : Photon.MonoBehaviour
                                 if (col.CompareTag("Test"))
                                 {
                                     var newDmg = UnityEngine.Random.Range(550,770);
-                                    var c = Instantiate(damageCloud, gameController.canvasController.transform, false);
-                                    c.GetComponent<DamageCloudController>()
+                                    var cloud = Instantiate(damageCloud, gameController.canvasController.transform, false);
+                                    cloud.GetComponent<DamageCloudController>()
                                         .GetSettings(newDmg, col.bounds.center, 
                                             GetComponentInChildren<Camera>(), 2);
                                     toches.Add(col);

@@ -42,8 +42,8 @@ public class ThrowChainsawController : MonoBehaviour
                     float damage = Random.Range(monster.minDamage * 2, monster.maxDamage * 2);
                     damage *= hunter.getDmgMultiplicator;
 
-                    var xx = Instantiate(monster.damageCloud, gameController.canvasController.transform, false);
-                    xx.GetComponent<DamageCloudController>().GetSettings(damage, col.bounds.center, monster.mainCamera, 2);
+                    var cloud = Instantiate(monster.damageCloud, gameController.canvasController.transform, false);
+                    cloud.GetComponent<DamageCloudController>().GetSettings(damage, col.bounds.center, monster.mainCamera, 2);
 
                     col.GetComponent<PhotonView>().RPC("GetDamage", PhotonTargets.All, damage, monster.photonView.owner.ID);
                 }

@@ -77,8 +77,8 @@ public class TurrelController : MonoBehaviour
 
         damage *= monster.getDmgMultiplicator;
 
-        var xx = Instantiate(ownerPlayer.damageCloud, gameController.canvasController.transform, false);
-        xx.GetComponent<DamageCloudController>().GetSettings(damage, monster.transform.position + Vector3.up, ownerPlayer.mainCamera, 0);
+        var cloud = Instantiate(ownerPlayer.damageCloud, gameController.canvasController.transform, false);
+        cloud.GetComponent<DamageCloudController>().GetSettings(damage, monster.transform.position + Vector3.up, ownerPlayer.mainCamera, 0);
 
         monster.GetComponent<PhotonView>().RPC("GetDamage", PhotonTargets.All, damage, ownerPlayer.photonView.owner.ID);
     }
